@@ -1,0 +1,21 @@
+using UnityEngine;
+
+public class MedkitAnimation : MonoBehaviour {
+
+    /// <summary>
+    /// Static so PlayAnimationOnce needs no reference; the most recently started instance supplies
+    /// the animator.
+    /// </summary>
+    private static Animator _medkitAnimator;
+
+	// Use this for initialization
+	void Start () {
+        _medkitAnimator = GetComponent<Animator>();
+	}
+
+    // Call this function to play animation once
+    public static void PlayAnimationOnce()
+    {
+        _medkitAnimator.Play("medkitAnimation");
+    }
+}
