@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.UI;
 
 using OnePF;
@@ -93,6 +92,12 @@ public class IAPManager : MonoBehaviour
         OpenIABEventManager.consumePurchaseFailedEvent -= OnConsumeFailedEvent;
     }
 
+    // Asks the store to buy a coin bundle; the Coins tab's buttons call this with the bundle's SKU
+    public void PurchaseProduct(string sku)
+    {
+        OpenIAB.purchaseProduct(sku);
+    }
+
     #region plain callbacks
 
     // If consuming a purchase fails
@@ -115,29 +120,29 @@ public class IAPManager : MonoBehaviour
     // Call when a purchase succeeds
     private void OnPurchaseSucceededEvent(Purchase obj)
     {
-        // Each case consumes the bundle, then credits base coins plus ShopBonus.RankBonus to
+        // Each case consumes the bundle, then credits base coins plus RankBonus to
         // "goldCoins". A missing key reads as 0, so the first purchase starts from zero.
         switch (obj.Sku)
         {
             case SKU_COIN_1:
                 OpenIAB.consumeProduct(obj);
-                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 600 + ShopBonus.RankBonus(1));
+                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 600 + RankBonus(1));
                 break;
             case SKU_COIN_2:
                 OpenIAB.consumeProduct(obj);
-                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 1200 + ShopBonus.RankBonus(2));
+                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 1200 + RankBonus(2));
                 break;
             case SKU_COIN_3:
                 OpenIAB.consumeProduct(obj);
-                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 2000 + ShopBonus.RankBonus(3));
+                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 2000 + RankBonus(3));
                 break;
             case SKU_COIN_4:
                 OpenIAB.consumeProduct(obj);
-                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 6000 + ShopBonus.RankBonus(4));
+                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 6000 + RankBonus(4));
                 break;
             case SKU_COIN_5:
                 OpenIAB.consumeProduct(obj);
-                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 12000 + ShopBonus.RankBonus(5));
+                PlayerPrefs.SetInt("goldCoins", PlayerPrefs.GetInt("goldCoins") + 12000 + RankBonus(5));
                 break;
             // An unknown SKU is neither consumed nor credited.
             default:

@@ -118,6 +118,9 @@ public class NamePrompt : MonoBehaviour
 
         if (resultName == NameValidationResult.OK && resultPhone == NameValidationResult.OK)
         {
+            PlayerPrefs.SetString("Username", name);
+            PlayerPrefs.SetString("Phone", phone);
+            transform.gameObject.SetActive(false);
         }
         else
         {

@@ -527,9 +527,9 @@ public class ObjectSpawner : MonoBehaviour
         GameObject obj = (GameObject)Instantiate(newObject, spawnPos, quaternion);
 
         if (generateCollider)
-            GenerateConvexCollider(newObject);
+            GenerateConvexCollider(obj);
 
-        SetTag(newObject, objectTag);
+        SetTag(obj, objectTag);
 
 
         // Objects are grouped into worldObjects buckets by z rounded to multiples of trackLength.

@@ -9,8 +9,8 @@ public class PlatformDifferences : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-        // Start text comes from the locale table; the background is always the gold material here.
-        MasterText.text = Locale.GetStringByKey("START");
+        // Start text comes from the localization; the background is always the gold material here.
+        MasterText.text = NewLocalization.Instance.GetText("START");
         MasterBG.material = GoldBG;
 	}
 }

@@ -363,6 +363,9 @@ public class World : MonoBehaviour {
             _threadsWaiting += 2;
         }
 
+        // The flat end piece starts where the last segment ends.
+        Instantiate(flatEnd, new Vector3(0, 0, worldObjects.Count * trackLength), Quaternion.identity);
+
         // Saves the starting job count as the denominator for the loading bar.
         _totalThreads = _threadsWaiting;
 

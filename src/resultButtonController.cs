@@ -283,25 +283,25 @@ public class resultButtonController : MonoBehaviour
             // The lock buttons only show a popup with a localized explanation; they never load a
             // level.
             obj.GetComponent<DifficultyLock>().showPopup = true;
-            obj.GetComponent<DifficultyLock>().PopUpText.text = Locale.GetStringByKey("MEDIUMLOCK");
+            obj.GetComponent<DifficultyLock>().PopUpText.text = NewLocalization.Instance.GetText("MEDIUMLOCK");
         }
         if (name == "lock pro")
         {
             GameObject obj = GameObject.Find("Difficulty buttons");
             obj.GetComponent<DifficultyLock>().showPopup = true;
-            obj.GetComponent<DifficultyLock>().PopUpText.text = Locale.GetStringByKey("PROLOCK");
+            obj.GetComponent<DifficultyLock>().PopUpText.text = NewLocalization.Instance.GetText("PROLOCK");
         }
         if (name == "lock proplus")
         {
             GameObject obj = GameObject.Find("Difficulty buttons");
             obj.GetComponent<DifficultyLock>().showPopup = true;
-            obj.GetComponent<DifficultyLock>().PopUpText.text = Locale.GetStringByKey("PROPLUSLOCK");
+            obj.GetComponent<DifficultyLock>().PopUpText.text = NewLocalization.Instance.GetText("PROPLUSLOCK");
         }
         if (name == "lock master")
         {
             GameObject obj = GameObject.Find("Difficulty buttons");
             obj.GetComponent<DifficultyLock>().showPopup = true;
-            obj.GetComponent<DifficultyLock>().PopUpText.text = Locale.GetStringByKey("MASTERLOCK");
+            obj.GetComponent<DifficultyLock>().PopUpText.text = NewLocalization.Instance.GetText("MASTERLOCK");
         }
         if (name == "Ok")
         {

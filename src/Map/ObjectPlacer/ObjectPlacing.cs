@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using MersenneTwister;
-using Shop;
 using UnityEngine;
 using Random = UnityEngine.Random;
 

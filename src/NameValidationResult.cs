@@ -1,0 +1,7 @@
+public enum NameValidationResult
+{
+    OK,
+    TooShort,
+    TooLong,
+    IllegalCharacters
+}

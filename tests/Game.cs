@@ -1,0 +1,70 @@
+using System.Linq;
+using System.Reflection;
+using Example;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Biathlon.Tests
+{
+    /// <summary>
+    /// Starts the game through the example's scene builders, as a fresh process would, and drives it.
+    /// </summary>
+    public static class Game
+    {
+        public static void Fresh()
+        {
+            // The scripts' static state outlives one test; a new process starts with these values.
+            typeof(Counter).GetFields().ToList().ForEach(f => f.SetValue(null, f.FieldType == typeof(int) ? (object)0 : 0f));
+            Progression.PlayerCurrentStage = Progression.Stages.Rookie;
+            Progression.CoinsCollected = 0;
+            Timer.CurrentTime = 0;
+            Timer.PlayerBeatTimeLimit = false;
+            World.nextPosition = World.PositionType.Stand;
+            typeof(NewLocalization).GetField("_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            Host.Echo = false;
+            Scenes.Start(null);
+            Assert.Equal("mainMenu", Host.ActiveScene);
+        }
+
+        /// <summary>A fresh game past its tutorial: the next track is the stage's own.</summary>
+        public static void Played()
+        {
+            Fresh();
+            PlayerPrefs.SetInt("notFirstLaunch", 1);
+        }
+
+        public static void Load(string scene)
+        {
+            SceneManager.LoadScene(scene);
+            Host.Frame();
+            Assert.Equal(scene, Host.ActiveScene);
+        }
+
+        public static void Tap(string name)
+        {
+            Program.Run("tap " + name);
+        }
+
+        public static T Find<T>(string name)
+        {
+            return GameObject.Find(name).GetComponent<T>();
+        }
+
+        /// <summary>Runs frames until the condition holds, failing after the given seconds.</summary>
+        public static void RunUntil(System.Func<bool> condition, float seconds)
+        {
+            for (float t = 0; t < seconds && !condition(); t += Host.FrameTime)
+                Host.Frame();
+            Assert.True(condition(), "not reached in " + seconds + " s");
+        }
+
+        /// <summary>Loads the track and runs until the player is spawned.</summary>
+        public static World Track()
+        {
+            Load("trackTest");
+            World world = World.currentWorld;
+            RunUntil(() => world.playerSpawned, 10);
+            return world;
+        }
+    }
+}

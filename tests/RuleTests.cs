@@ -1,0 +1,114 @@
+using System.Collections.Generic;
+using System.Linq;
+using Map.ObjectPlacer;
+using UnityEngine;
+
+namespace Biathlon.Tests
+{
+    /// <summary>The rules the ski and shooting jobs rest on.</summary>
+    public class RuleTests
+    {
+        private static List<Vector3> Layout(int objectSeed)
+        {
+            Game.Load("trackTest");
+            World.currentWorld.objectSeed = objectSeed;
+            World.currentWorld.trackSeed = 7;
+            World.currentWorld.worldSeed = 11;
+            BiathlonNoise.RegenOffsets();
+            Game.RunUntil(() => World.currentWorld.playerSpawned, 10);
+            return World.currentWorld.worldObjects.Values.SelectMany(s => s.Objects).Select(o => o.transform.position).ToList();
+        }
+
+        [Fact]
+        public void SameSeedsGiveTheSameTrackAndLayout()
+        {
+            Game.Played();
+            List<Vector3> first = Layout(42);
+            float height = BiathlonNoise.GetTrackHeightValue(30);
+            List<Vector3> again = Layout(42);
+
+            Assert.Equal(height, BiathlonNoise.GetTrackHeightValue(30));
+            Assert.Equal(first, again);
+            Assert.NotEqual(first, Layout(43));
+        }
+
+        [Fact]
+        public void PlacementFollowsTheStageCountsAndSections()
+        {
+            Game.Played();
+            Progression.PlayerCurrentStage = Progression.Stages.Challenger;
+            PlayerPrefs.SetInt("CurrentStage", 1);
+            World world = Game.Track();
+            ObjectPlacing placer = world.objectPlacerObject.GetComponent<ObjectPlacing>();
+            List<GameObject> placed = world.worldObjects.Values.SelectMany(s => s.Objects).ToList();
+
+            Assert.Equal(210, world.worldTotalLength);
+            Assert.InRange(placer.ObstacleCount, 18, 19);
+            Assert.InRange(placer.CoinCount, 25, 34);
+            Assert.Equal(placer.ObstacleCount, placed.Count(o => o.tag == "Obstacle"));
+            Assert.InRange(placed.Count(o => o.tag == "Coin"), 1, placer.CoinCount);
+            Assert.All(placed.Where(o => o.tag == "Obstacle" || o.tag == "Coin"), o => Assert.True(o.GetComponent<MeshCollider>().isTrigger));
+            // Each object stands in the section its registration names.
+            foreach (var section in world.worldObjects)
+                Assert.All(section.Value.Objects, o => Assert.Equal(section.Key, BiathlonMath.RoundToNearestIncrementalValue(o.transform.position.z, world.trackLength)));
+        }
+
+        [Theory]
+        [InlineData(Progression.Stages.Rookie, 1, World.PositionType.Stand)]
+        [InlineData(Progression.Stages.Rookie, 2, World.PositionType.Result)]
+        [InlineData(Progression.Stages.Pro, 3, World.PositionType.Prone)]
+        [InlineData(Progression.Stages.ProPlus, 4, World.PositionType.Stand)]
+        [InlineData(Progression.Stages.Pro, 6, World.PositionType.Result)]
+        [InlineData(Progression.Stages.Master, 7, World.PositionType.Prone)]
+        [InlineData(Progression.Stages.Master, 8, World.PositionType.Result)]
+        public void RangeSetsTheNextPosition(Progression.Stages stage, int shooting, World.PositionType next)
+        {
+            Game.Played();
+            Progression.PlayerCurrentStage = stage;
+            Progression.PlayerCurrentShooting = shooting;
+            Game.Load("pronePositionLevel");
+
+            Assert.Equal(next, World.nextPosition);
+        }
+
+        [Fact]
+        public void RoundsPerStageEndInTheResult()
+        {
+            Progression.PlayerCurrentStage = Progression.Stages.Pro;
+            Progression.PlayerCurrentShooting = 3;
+            World.nextPosition = World.PositionType.Stand;
+            Progression.CompleteShooting();
+            Assert.Equal(World.PositionType.Stand, World.nextPosition);
+            Progression.CompleteShooting();
+            Assert.Equal(World.PositionType.Result, World.nextPosition);
+            Assert.Equal(new[] { 2, 2, 4, 4, 6 }, new[] { 0, 1, 2, 3, 4 }.Select(s => Progression.GetShootingPoints((Progression.Stages)s)));
+        }
+
+        [Fact]
+        public void TimerStrings()
+        {
+            Progression.PlayerCurrentStage = Progression.Stages.Rookie;
+            Timer.CurrentTime = 22500;
+            Assert.Equal("1:05.5", Timer.GetRemainingTimeString());
+            Assert.Equal("0:22.5", Timer.GetTotalTimeString());
+            Assert.Equal("1:5.3", Timer.ConvertToTimeString(65300, true));
+            Assert.Equal("1:5.0", Timer.ConvertToTimeString(65));
+            Assert.Equal(65300, Timer.ConvertStringToTime("1:05.300"));
+            Assert.Equal(0, Timer.ConvertStringToTime("fast"));
+            Assert.Equal("2.5", Timer.GetTimeDifferenceString(12500, 10000, true));
+            Assert.Equal("1:2.0", Timer.GetTimeDifferenceString(70, 8, false));
+        }
+
+        [Fact]
+        public void NamesAndPhoneNumbersAreChecked()
+        {
+            Assert.Equal(NameValidationResult.OK, Utils.CheckNameLegality("Anna 2"));
+            Assert.Equal(NameValidationResult.TooShort, Utils.CheckNameLegality(" a "));
+            Assert.Equal(NameValidationResult.TooLong, Utils.CheckNameLegality(new string('a', 21)));
+            Assert.Equal(NameValidationResult.IllegalCharacters, Utils.CheckNameLegality("anna_b"));
+            Assert.Equal(NameValidationResult.OK, Utils.CheckPhoneLegality("+358401234567"));
+            Assert.Equal(NameValidationResult.TooShort, Utils.CheckPhoneLegality("+358"));
+            Assert.Equal(NameValidationResult.IllegalCharacters, Utils.CheckPhoneLegality("040-123456"));
+        }
+    }
+}
