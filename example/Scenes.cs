@@ -154,13 +154,14 @@ namespace Example
         /// <summary>The name change field with its accept and cancel buttons, hidden until asked for.</summary>
         private static GameObject NameChange(Transform parent)
         {
-            GameObject nameChange = Make("nameChange", new Vector3(0, 2, 0), parent);
+            GameObject nameChange = Make("nameChange", new Vector3(0, -1.5f, 0), parent);
             NameChanger changer = nameChange.AddComponent<NameChanger>();
             changer.skin = Skin();
-            changer.targetWorldCoordinates = new Vector2(-4, 2);
-            changer.nameInvalidNotifier = Label("nameInvalid", new Vector3(0, 1, 0), nameChange.transform);
-            Button("acceptName", new Vector3(-2, 0, 0), nameChange.transform);
-            Button("cancel", new Vector3(2, 0, 0), nameChange.transform);
+            // The field lies over screen point (600, 180), where nothing else can be pressed.
+            changer.targetWorldCoordinates = new Vector2(-4, 3);
+            changer.nameInvalidNotifier = Label("nameInvalid", new Vector3(0, -1.8f, 0), nameChange.transform);
+            Button("acceptName", new Vector3(-2, -2.5f, 0), nameChange.transform);
+            Button("cancel", new Vector3(2, -2.5f, 0), nameChange.transform);
             nameChange.SetActive(false);
             return nameChange;
         }
@@ -415,7 +416,7 @@ namespace Example
                 new TutorialObjects.TutorialObject { Model = coin, Position = new Vector3(0.5f, 0.5f, 42) },
                 new TutorialObjects.TutorialObject { Model = coin, Position = new Vector3(0.5f, 0.5f, 44) },
                 new TutorialObjects.TutorialObject { Model = fence, Position = new Vector3(2.5f, 0.5f, 110) },
-                new TutorialObjects.TutorialObject { Model = bar, Position = new Vector3(2.5f, 2.5f, 160) }
+                new TutorialObjects.TutorialObject { Model = bar, Position = new Vector3(2.5f, 2.2f, 160) }
             };
         }
 

@@ -33,9 +33,11 @@ namespace Biathlon.Tests
             PlayerPrefs.SetInt("notFirstLaunch", 1);
         }
 
+        /// <summary>Loads a scene and runs its first frame, where Start is called.</summary>
         public static void Load(string scene)
         {
             SceneManager.LoadScene(scene);
+            Host.Frame();
             Host.Frame();
             Assert.Equal(scene, Host.ActiveScene);
         }

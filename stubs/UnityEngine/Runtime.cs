@@ -52,6 +52,12 @@ namespace UnityEngine
 
         internal static void Reset()
         {
+            // What a previous run left behind is gone, and equals null from now on.
+            foreach (GameObject go in objects)
+            {
+                go.destroyed = true;
+                foreach (Component c in go.components) c.destroyed = true;
+            }
             objects.Clear();
             added.Clear();
             coroutines.Clear();
