@@ -80,6 +80,9 @@ namespace Example
                 case "state":
                     Host.Print(State());
                     break;
+                case "show":
+                    Host.Print(Show(rest));
+                    break;
                 default:
                     Host.Print("unknown command: " + words[0]);
                     break;
@@ -116,12 +119,33 @@ namespace Example
                     .FirstOrDefault(m => m.Name == method && m.GetParameters().Length == (argument == null ? 0 : 1));
                 if (info == null)
                     continue;
-                object[] args = argument == null ? null
-                    : new[] { info.GetParameters()[0].ParameterType == typeof(int) ? (object)int.Parse(argument) : argument };
+                object[] args = argument == null ? null : new[] { Argument(info.GetParameters()[0].ParameterType, argument) };
                 info.Invoke(component, args);
                 return;
             }
             throw new ArgumentException(objectName + " has no " + method);
+        }
+
+        /// <summary>A number, a text, or an object (or its component) named in the scene.</summary>
+        private static object Argument(Type type, string argument)
+        {
+            if (type == typeof(int))
+                return int.Parse(argument);
+            if (type == typeof(string))
+                return argument;
+            GameObject named = Host.FindAny(argument.Replace('_', ' '));
+            return type == typeof(GameObject) ? (object)named : named.GetComponent(type);
+        }
+
+        /// <summary>Whether the object is on screen, and the texts it and its children show.</summary>
+        public static string Show(string name)
+        {
+            GameObject shown = GameObject.Find(name);
+            if (shown == null)
+                return name + ": not shown";
+            var texts = shown.GetComponentsInChildren<TextMesh>().Select(t => t.name + "=\"" + t.text + "\"")
+                .Concat(shown.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.name + "=\"" + t.text + "\""));
+            return name + ": shown at " + shown.transform.position + " " + string.Join(" ", texts);
         }
 
         public static string State()

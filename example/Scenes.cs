@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
 using Map.ObjectPlacer;
 using UI;
 using UnityEngine;
@@ -29,6 +30,9 @@ namespace Example
             Host.RegisterScene("pronePositionLevel", () => Range(true));
             Host.RegisterScene("standPositionLevel", () => Range(false));
             Host.RegisterScene("result2", Result);
+            Host.RegisterScene("UserResults", UserResults);
+            Host.RegisterScene("shop2", Shop);
+            Host.RegisterScene("infoScene", Info);
 
             Progression progression = Make("Progression", Vector3.zero).AddComponent<Progression>();
             progression.DoneSprite = Art<Sprite>("stageDone");
@@ -551,5 +555,91 @@ namespace Example
             buttons.PopupObject = ui.PopupObject;
             buttons.NextLevelButtonObject = ui.NextLevelButtonObject;
         }
+    
+        private static void UserResults()
+        {
+            GameObject camera = MainCamera();
+            Make("SimpleInput", Vector3.zero).AddComponent<SimpleInput>();
+
+            GameObject entry = Host.Prefab("ResultEntry");
+            entry.AddComponent<MeshFilter>().mesh = Cube();
+            entry.AddComponent<MeshRenderer>();
+            UserResultListEntry row = entry.AddComponent<UserResultListEntry>();
+            row.NameText = Label("Name", Vector3.zero, entry.transform);
+            row.LevelText = Label("Level", Vector3.zero, entry.transform);
+            row.DateText = Label("Date", Vector3.zero, entry.transform);
+            row.RankText = Label("Rank", Vector3.zero, entry.transform);
+            row.TimeText = Label("Time", Vector3.zero, entry.transform);
+            row.FaultsText = Label("Faults", Vector3.zero, entry.transform);
+
+            GameObject list = Make("Results", Vector3.zero);
+            GameObject content = Make("ResultListContent", Vector3.zero, list.transform);
+            content.AddComponent<BoxCollider>();
+            content.AddComponent<ScrollableView>().minY = 0;
+            content.AddComponent<NewUserResultMenu>().ListEntry = entry;
+
+            GameObject statistics = Make("Statistics", Vector3.zero);
+            UserResultMenu menu = camera.AddComponent<UserResultMenu>();
+            menu.ResultList = list;
+            menu.Statistics = statistics;
+            menu.StatisticsText = Label("StatisticsText", Vector3.zero, statistics.transform);
+            statistics.SetActive(false);
+
+            Button("Result list", new Vector3(-6, 4, 0));
+            Button("Shot statistics", new Vector3(6, 4, 0));
+            Button("Main menu", new Vector3(-6, -4, 0));
+        }
+
+        private static void Shop()
+        {
+            GameObject camera = MainCamera();
+            SettingsMenu settings = camera.AddComponent<SettingsMenu>();
+            settings.Popup = Make("NotEnoughCoins", new Vector3(0, 0, -1));
+            settings.Popup.AddComponent<PopUpScript>();
+            settings.Popup.SetActive(false);
+            settings.NameChange = NameChange(null);
+
+            GameObject shop = Make("Shop", Vector3.zero);
+            string[] items = { "Bullets1", "Bullets2", "Bullets3", "Machinegun", "Shotgun", "BX5Kuva" };
+            for (int i = 0; i < items.Length; i++)
+                Button(items[i], new Vector3(-6 + (i % 3) * 3, 3 - (i / 3) * 1.5f, 0), shop.transform);
+            Button("English", new Vector3(4, 3, 0), shop.transform);
+            Button("Suomi", new Vector3(7, 3, 0), shop.transform);
+            Button("change name", new Vector3(5.5f, 1.5f, 0), shop.transform);
+            Label("ExtraBullets", new Vector3(4, 0, 0), shop.transform).gameObject.AddComponent<ShootingExtraBullet>();
+            Button("Main menu", new Vector3(-6, -4, 0));
+
+            ObjectLocalizationUiO localization = Make("Labels", Vector3.zero).AddComponent<ObjectLocalizationUiO>();
+            var labels = new List<ObjectLocalizationUiO.UiElement>();
+            foreach (string id in new[] { "shop", "changeName", "language", "bullets" })
+                labels.Add(new ObjectLocalizationUiO.UiElement { id = id, text = Label(id + "Label", Vector3.zero, localization.transform).gameObject });
+            labels.Add(new ObjectLocalizationUiO.UiElement { id = "START", text = UiText("StartLabel", localization.transform).gameObject });
+            localization.UiElements = labels.ToArray();
+
+            GameObject coins = Make("Coins", Vector3.zero);
+            GameObject hacks = Make("Hacks", Vector3.zero);
+            Hacks developer = hacks.AddComponent<Hacks>();
+            developer.MoneyInventory = UiText("MoneyInventory", hacks.transform);
+            developer.DebugText = UiText("DebugText", hacks.transform);
+
+            GameObject tabs = Make("TabView", Vector3.zero);
+            TabView tabView = tabs.AddComponent<TabView>();
+            tabView.TabViewItems = new List<TabView.TabViewItem>();
+            foreach (GameObject panel in new[] { shop, coins, hacks })
+                tabView.TabViewItems.Add(new TabView.TabViewItem { TabWindow = UiImage(panel.name + "Window", tabs.transform), TabTab = UiImage(panel.name + "Tab", tabs.transform) });
+            tabs.AddComponent<TabViewControl>().ContentPanels = new[] { shop, coins, hacks };
+            coins.SetActive(false);
+            hacks.SetActive(false);
+
+            Make("IAPManager", Vector3.zero).AddComponent<IAPManager>();
+        }
+
+        private static void Info()
+        {
+            MainCamera();
+            Label("InfoText", new Vector3(0, 2, 0), null, "Ski the track, shoot the targets, beat the time.");
+            Button("Main menu", new Vector3(-6, -4, 0));
+        }
     }
 }
+

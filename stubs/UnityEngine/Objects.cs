@@ -125,7 +125,10 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>()
         {
             List<T> found = new List<T>(components.Where(c => !c.destroyed).OfType<T>());
-            foreach (Transform child in _transform.children) found.AddRange(child.gameObject.GetComponentsInChildren<T>());
+            foreach (Transform child in _transform.children)
+            {
+                if (child.gameObject.activeSelf) found.AddRange(child.gameObject.GetComponentsInChildren<T>());
+            }
             return found.ToArray();
         }
 

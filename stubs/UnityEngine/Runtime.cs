@@ -52,12 +52,8 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            // What a previous run left behind is gone, and equals null from now on.
-            foreach (GameObject go in objects)
-            {
-                go.destroyed = true;
-                foreach (Component c in go.components) c.destroyed = true;
-            }
+            // What a previous run left behind is destroyed, as when the player quits.
+            foreach (GameObject go in objects.Where(o => !o.destroyed && o.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear();
             added.Clear();
             coroutines.Clear();
@@ -484,7 +480,11 @@ namespace UnityEngine
         /// <summary>The components of the live objects, for the host's UI buttons and its state print.</summary>
         public static IEnumerable<Component> Components(GameObject go) { return go.components.Where(c => !c.destroyed); }
 
-        public static IEnumerable<GameObject> LiveObjects() { return Runtime.objects.Where(o => o.Live).ToList(); }
+        /// <summary>A scene object by name, active or not, as the editor's references reach it.</summary>
+        public static GameObject FindAny(string name)
+        {
+            return Runtime.objects.FirstOrDefault(o => !o.destroyed && !o.root.isAsset && o.name == name);
+        }
 
         private static string _lastEchoed;
         private static int _repeats;
