@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace Biathlon.Tests
 {
     /// <summary>One test a job of the play flow, through the example's scenes.</summary>
-    public class FlowTests
+    public class FlowTests : GameTest
     {
         private static void Click()
         {

@@ -7,6 +7,17 @@ using UnityEngine.SceneManagement;
 namespace Biathlon.Tests
 {
     /// <summary>
+    /// The engine logs a script's exception and plays on; a test fails on one all the same.
+    /// </summary>
+    public abstract class GameTest : System.IDisposable
+    {
+        public void Dispose()
+        {
+            Assert.Empty(Host.Errors);
+        }
+    }
+
+    /// <summary>
     /// Starts the game through the example's scene builders, as a fresh process would, and drives it.
     /// </summary>
     public static class Game

@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Biathlon.Tests
 {
     /// <summary>The rules the ski and shooting jobs rest on.</summary>
-    public class RuleTests
+    public class RuleTests : GameTest
     {
         private static List<Vector3> Layout(int objectSeed)
         {

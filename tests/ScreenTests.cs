@@ -5,7 +5,7 @@ using UnityEngine.UI;
 namespace Biathlon.Tests
 {
     /// <summary>One test a job of the other screens: saved results, shop, settings, bundles, developer panel.</summary>
-    public class ScreenTests
+    public class ScreenTests : GameTest
     {
         private static void Shop(int coins)
         {

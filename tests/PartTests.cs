@@ -1,0 +1,315 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Map.ObjectPlacer;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Biathlon.Tests
+{
+    /// <summary>The parts that no scene of the example starts, through their own public calls and messages.</summary>
+    public class PartTests : GameTest
+    {
+        private static void Swipe(float x1, float y1, float x2, float y2)
+        {
+            Example.Program.Run(string.Format("swipe {0} {1} {2} {3}", x1, y1, x2, y2));
+        }
+
+        /// <summary>A built track with only edge fill on it, for the other runners to run on.</summary>
+        private static World Track()
+        {
+            Game.Played();
+            Game.Load("trackTest");
+            ObjectPlacing placer = GameObject.Find("ObjectPlacer").GetComponent<ObjectPlacing>();
+            placer.SpawnObjects = placer.SpawnObjects.Where(s => s.SpawnType == ObjectPlacing.BiathlonObjectStack.SpawnTypes.TrackEdgeFill).ToArray();
+            World world = World.currentWorld;
+            Game.RunUntil(() => world.playerSpawned, 10);
+            world.player.SetActive(false);
+
+            // A ground as deep as the hills, so the runners always touch the track.
+            GameObject ground = new GameObject("Ground");
+            ground.tag = "Track";
+            ground.transform.position = new Vector3(2.5f, 0, world.worldTotalLength / 2f);
+            ground.AddComponent<BoxCollider>().size = new Vector3(world.trackWidth, 6, world.worldTotalLength);
+            return world;
+        }
+
+        private static GameObject Runner<T>(Vector3 position) where T : MonoBehaviour
+        {
+            GameObject runner = new GameObject("Runner");
+            runner.transform.position = position;
+            runner.AddComponent<BoxCollider>().size = new Vector3(1, 2, 1);
+            runner.AddComponent<Rigidbody>();
+            runner.AddComponent<T>();
+            return runner;
+        }
+
+        private static GameObject Obstacle(Vector3 position)
+        {
+            GameObject obstacle = new GameObject("Obstacle");
+            obstacle.tag = "Obstacle";
+            obstacle.transform.position = position;
+            obstacle.AddComponent<BoxCollider>().isTrigger = true;
+            return obstacle;
+        }
+
+        [Fact]
+        public void PracticeShotHitsAndMisses()
+        {
+            Game.Played();
+            Game.Load("pronePositionLevel");
+            GameObject practice = new GameObject("Practice");
+            practice.transform.position = new Vector3(0, 0, -5);
+            practice.AddComponent<AudioSource>();
+            raycastShootDemo demo = practice.AddComponent<raycastShootDemo>();
+            demo.bulletHole = new GameObject("Hole");
+            demo.bullethitz = GameObject.Find("BulletHitZ");
+            demo.demoRoot = practice.transform;
+            demo.levelNumber1 = practice.AddComponent<SpriteRenderer>();
+            demo.Targets = Enumerable.Range(1, 5).Select(i => GameObject.Find("TargetDot" + i)).ToArray();
+            demo.GuiHitTexture = new Texture2D();
+            Host.Frame();
+
+            Counter.shots++;
+            demo.shootRay();
+            Assert.Equal(1, demo.hitCount);
+            Assert.Equal(demo.GuiHitTexture, demo.Targets[0].GetComponent<GUITexture>().texture);
+
+            practice.transform.position = new Vector3(1, 0, -5);
+            Counter.shots++;
+            demo.shootRay();
+            Assert.Equal(1, demo.hitCount);
+            Assert.Equal(1, Counter.faults);
+        }
+
+        [Fact]
+        public void PlayerMovementStepsLanesJumpsAndDies()
+        {
+            World world = Track();
+            GameObject runner = Runner<PlayerMovement>(Vector3.zero);
+            JsonUtility.FromJsonOverwrite("{\"jumpForce\": 5}", runner.GetComponent<PlayerMovement>());
+            runner.GetComponent<PlayerMovement>().SpawnPlayer();
+            Assert.Equal(new Vector3(2.5f, 4, 0), runner.transform.position);
+            Host.Run(1);
+
+            // Three lanes 1.5 apart: a swipe past the outer one does nothing.
+            Swipe(1200, 540, 900, 540);
+            Swipe(1200, 540, 900, 540);
+            Assert.Equal(1f, runner.transform.position.x, 3);
+            Swipe(900, 540, 1200, 540);
+            Swipe(900, 540, 1200, 540);
+            Assert.Equal(4f, runner.transform.position.x, 3);
+
+            Swipe(960, 300, 960, 700);
+            Assert.True(runner.GetComponent<Rigidbody>().velocity.y > 0);
+
+            float z = runner.transform.position.z;
+            Obstacle(runner.transform.position + Vector3.forward * 2);
+            Host.Run(2);
+            Assert.True(world.textObject.enabled);
+            Host.Run(1);
+            Assert.InRange(runner.transform.position.z, z, z + 3);
+        }
+
+        [Fact]
+        public void MovementDebugFollowsSwipes()
+        {
+            GameObject runner = Runner<MovementDebug>(Vector3.zero);
+            runner.GetComponent<Rigidbody>().useGravity = false;
+            runner.GetComponent<MovementDebug>().text = runner.AddComponent<Text>();
+            Host.Frame();
+
+            Swipe(900, 540, 1200, 540);
+            Assert.Equal(1.5f, runner.transform.position.x);
+            Swipe(1200, 540, 900, 540);
+            Swipe(1200, 540, 900, 540);
+            Swipe(1200, 540, 900, 540);
+            Assert.Equal(-1.5f, runner.transform.position.x);
+            Assert.True(runner.transform.position.z > 1);
+        }
+
+        [Fact]
+        public void TutorialMovementSpawnsChangesLanesAndCountsObstacles()
+        {
+            World world = Track();
+            GameObject runner = Runner<TutorialMovement>(Vector3.zero);
+            TutorialMovement movement = runner.GetComponent<TutorialMovement>();
+            movement.MovementSpeed = 10;
+            movement.SidewayMovementLimit = 2;
+            Host.Frame();
+            movement.SpawnPlayer();
+            Assert.Equal(new Vector3(2.5f, BiathlonNoise.GetTrackHeightValue(2) + 2, 2), runner.transform.position);
+
+            Swipe(1200, 540, 900, 540);
+            Host.Run(0.5f);
+            Assert.Equal(-2f, runner.transform.position.x);
+            Swipe(900, 540, 1200, 540);
+            Host.Run(0.5f);
+            Assert.Equal(0f, runner.transform.position.x);
+
+            Obstacle(runner.transform.position + Vector3.forward * 5);
+            Host.Run(1);
+            Assert.Equal(1, movement.obstaclesHit);
+        }
+
+        private static List<GameObject> Spawned(int seed)
+        {
+            World world = Track();
+            world.objectSeed = seed;
+            world.curveSeed = seed;
+            world.trackSeed = world.worldSeed = 1;
+            BiathlonNoise.RegenOffsets();
+            GameObject Model(string name) { GameObject m = Host.Prefab(name); m.AddComponent<MeshFilter>(); return m; }
+            ObjectSpawner.BiathlonObject Kind(string tag, ObjectSpawner.BiathlonObject.SpawnType type) => new ObjectSpawner.BiathlonObject
+            {
+                Tag = tag, spawnType = type, GenerateCollider = tag != "", SpawnChance = 1, MaxInWorld = 100, MinGroupSize = 1, MaxGroupSize = 1,
+                Models = new List<GameObject> { Model(tag + "Model") }, LastSpawnZ = -10
+            };
+            ObjectSpawner spawner = new GameObject("ObjectSpawner").AddComponent<ObjectSpawner>();
+            foreach (var list in new[] { ("_obstacles", Kind("Obstacle", ObjectSpawner.BiathlonObject.SpawnType.LanesOnTrack)),
+                ("_coins", Kind("Coin", ObjectSpawner.BiathlonObject.SpawnType.LanesOnTrack)),
+                ("_decorations", Kind("", ObjectSpawner.BiathlonObject.SpawnType.OuterWorldObject)) })
+            {
+                typeof(ObjectSpawner).GetField(list.Item1, BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(spawner, new List<ObjectSpawner.BiathlonObject> { list.Item2 });
+            }
+            spawner.ZoneSize = 10;
+            spawner.MinObstaclesInZone = spawner.MinCoinsInZone = spawner.MinDecorationsInZone = 1;
+            spawner.MaxObstaclesInZone = spawner.MaxCoinsInZone = spawner.MaxDecorationsInZone = 3;
+            spawner.Generate();
+            Assert.True(spawner.ObstacleCount > 0 && spawner.CoinCount > 0);
+            return world.worldObjects.Values.SelectMany(s => s.Objects).Where(o => o.name.Contains("Model")).ToList();
+        }
+
+        [Fact]
+        public void ObjectSpawnerRepeatsItsLayoutForASeed()
+        {
+            List<GameObject> first = Spawned(5);
+            List<Vector3> layout = first.Select(o => o.transform.position).ToList();
+
+            Assert.All(first.Where(o => o.name.StartsWith("ObstacleModel")), o => Assert.Equal("Obstacle", o.tag));
+            Assert.All(first.Where(o => o.name.StartsWith("CoinModel")), o => Assert.True(o.GetComponent<MeshCollider>().isTrigger));
+            Assert.Equal(layout, Spawned(5).Select(o => o.transform.position));
+            Assert.NotEqual(layout, Spawned(6).Select(o => o.transform.position));
+        }
+    
+        [Fact]
+        public void NamePromptSavesAGoodNameAndPhone()
+        {
+            Game.Fresh();
+            GameObject prompt = new GameObject("NamePrompt");
+            NamePrompt names = prompt.AddComponent<NamePrompt>();
+            names.skin = new GUISkin();
+            names.nameInvalidNotifier = new GameObject("NameMessage").AddComponent<TextMesh>();
+            names.nameInvalidNotifierPhone = new GameObject("PhoneMessage").AddComponent<TextMesh>();
+            Host.Frame();
+
+            names.SubmitName("A", "+358");
+            Assert.Equal("Name is too short.", names.nameInvalidNotifier.text);
+            Assert.Equal("Phone number is too short.", names.nameInvalidNotifierPhone.text);
+            names.SubmitName("Anna", "+358 40");
+            Assert.Equal("Phone number has illegal characters.", names.nameInvalidNotifierPhone.text);
+            Assert.False(PlayerPrefs.HasKey("Username"));
+
+            names.SubmitName("Anna", "+358401234567");
+            Assert.Equal("Anna", PlayerPrefs.GetString("Username"));
+            Assert.Equal("+358401234567", PlayerPrefs.GetString("Phone"));
+            Assert.False(prompt.activeSelf);
+        }
+
+        [Fact]
+        public void ObjectPoolHandsOutInTurnAndFindsByZ()
+        {
+            Game.Fresh();
+            GameObject[] items = Enumerable.Range(0, 3).Select(i => new GameObject("Item" + i)).ToArray();
+            items[1].transform.position = new Vector3(0, 0, 12.5f);
+            ObjectPool pool = new ObjectPool();
+            pool.PopulatePool(items);
+            pool.PopulatePool(new GameObject[0]);
+
+            Assert.Equal(new[] { items[0], items[1], items[2], items[0] }, Enumerable.Range(0, 4).Select(i => pool.GetNext()));
+            Assert.Same(items[1], pool.GetSpecificObjectFromZ(12.5f));
+            Assert.Null(pool.GetSpecificObjectFromZ(12.4f));
+        }
+
+        [Fact]
+        public void InventoryHasDefaultsUntilSaved()
+        {
+            Game.Fresh();
+            FieldInfo cached = typeof(PlayerInventory).GetField("_inventory", BindingFlags.NonPublic | BindingFlags.Static);
+            cached.SetValue(null, null);
+            Assert.Equal(new[] { 1, 0, 5 }, new[] { PlayerInventory.Instance.Medkits, PlayerInventory.Instance.SpeedUpgrade, PlayerInventory.Instance.MagnetTime });
+
+            PlayerPrefs.SetInt("MedKitAmount", 3);
+            PlayerPrefs.SetInt("SpeedUpgrade", 2);
+            PlayerPrefs.SetInt("MagnetTime", 9);
+            Assert.Equal(1, PlayerInventory.Instance.Medkits);
+            cached.SetValue(null, null);
+            Assert.Equal(new[] { 3, 2, 9 }, new[] { PlayerInventory.Instance.Medkits, PlayerInventory.Instance.SpeedUpgrade, PlayerInventory.Instance.MagnetTime });
+        }
+
+        /// <summary>The old results screen, as its scene holds it: the info over the list and the buttons.</summary>
+        private static void OldResults()
+        {
+            GameObject camera = new GameObject("Main Camera");
+            camera.tag = "MainCamera";
+            camera.transform.position = new Vector3(0, 0, -10);
+            camera.AddComponent<Camera>();
+            resultMenu menu = camera.AddComponent<resultMenu>();
+            menu.showingInfo = true;
+            menu.Info = new GameObject("Info");
+            menu.GradeChange = new GameObject("GradeChange");
+            menu.Buttons = new GameObject("Buttons");
+            menu.ResultList = new GameObject("ResultList");
+            menu.Buttons.SetActive(false);
+            menu.ResultList.SetActive(false);
+            string[] names = { "RetryLevel", "NextLevel", "Main menu", "Ok" };
+            for (int i = 0; i < names.Length; i++)
+            {
+                GameObject button = new GameObject(names[i]);
+                button.transform.position = new Vector3(-6 + i * 4, -3, 0);
+                button.AddComponent<BoxCollider>();
+                button.AddComponent<resultButtonController>();
+                new GameObject("bg").transform.SetParent(button.transform, false);
+                button.transform.Find("bg").gameObject.AddComponent<MeshRenderer>();
+            }
+        }
+
+        [Fact]
+        public void OldResultsButtonsWaitForTheInfo()
+        {
+            Game.Fresh();
+            Host.RegisterScene("result", OldResults);
+            Counter.level = 4;
+            Game.Load("result");
+
+            Game.Tap("NextLevel");
+            Assert.Equal(4, Counter.level);
+            Game.Tap("Ok");
+            Assert.True(resultMenu.instance.showingInfo);
+            Host.Run(1);
+            Game.Tap("Ok");
+            Assert.False(resultMenu.instance.showingInfo);
+            Assert.NotNull(GameObject.Find("Buttons"));
+
+            Counter.faults = 2;
+            Game.Tap("NextLevel");
+            Assert.Equal(5, Counter.level);
+            Assert.Equal(0, Counter.faults);
+            Assert.Equal(World.PositionType.Prone, World.nextPosition);
+            Assert.Equal("trackTest", Host.ActiveScene);
+
+            Game.Load("result");
+            resultMenu.instance.showingInfo = false;
+            Game.Tap("RetryLevel");
+            Assert.Equal(5, Counter.level);
+            Assert.Equal("trackTest", Host.ActiveScene);
+
+            Game.Load("result");
+            resultMenu.instance.showingInfo = false;
+            Game.Tap("Main menu");
+            Assert.Equal(0, Counter.level);
+            Assert.Equal("mainMenu", Host.ActiveScene);
+        }
+    }
+}
