@@ -35,7 +35,7 @@ public class SegmentGenerator : MonoBehaviour
 
             world.CurrentThreads++;
             float z = transform.position.z;
-            _thread = new Thread(() => GenerateMeshData(z));
+            _thread = new Thread(() => GenerateMeshData(world, z));
             _thread.Priority = world.threadPriority;
             _thread.Start();
             return;
@@ -50,9 +50,8 @@ public class SegmentGenerator : MonoBehaviour
         world.ThreadsWaiting--;
     }
 
-    private void GenerateMeshData(float segmentZ)
+    private void GenerateMeshData(World world, float segmentZ)
     {
-        World world = World.currentWorld;
         _verts = new List<Vector3>();
         _tris = new List<int>();
         _uvs = new List<Vector2>();

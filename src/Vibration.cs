@@ -3,7 +3,7 @@ using UnityEngine;
 public static class Vibration
 {
     /// <summary>
-    /// Vibrates the device; the handheld call has no length, so milliseconds only name the wish.
+    /// Vibrates the device. The handheld call takes no length, so the milliseconds go unused.
     /// </summary>
     public static void Vibrate(long milliseconds)
     {

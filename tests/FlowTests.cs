@@ -19,21 +19,14 @@ namespace Biathlon.Tests
         {
             Game.Played();
             Counter.roundCounter = 1;
-            Game.Load("trackTest");
-            ObjectPlacing placer = GameObject.Find("ObjectPlacer").GetComponent<ObjectPlacing>();
-            placer.SpawnObjects = placer.SpawnObjects.Where(s => s.SpawnType == ObjectPlacing.BiathlonObjectStack.SpawnTypes.TrackEdgeFill).ToArray();
-            World world = World.currentWorld;
+            World world = Game.EmptyTrack();
             Game.RunUntil(() => world.player.GetComponent<PhysicsMovement>().allowMovement, 10);
             return world;
         }
 
         private static GameObject Item(string tag, float z)
         {
-            GameObject item = new GameObject(tag);
-            item.tag = tag;
-            item.transform.position = new Vector3(2.5f, BiathlonNoise.GetTrackHeightValue(z) + 0.5f, z);
-            item.AddComponent<BoxCollider>().isTrigger = true;
-            return item;
+            return Game.Trigger(tag, new Vector3(2.5f, BiathlonNoise.GetTrackHeightValue(z) + 0.5f, z));
         }
 
         [Fact]

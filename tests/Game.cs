@@ -1,6 +1,7 @@
 using System.Linq;
 using System.Reflection;
 using Example;
+using Map.ObjectPlacer;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -69,6 +70,26 @@ namespace Biathlon.Tests
             for (float t = 0; t < seconds && !condition(); t += Host.FrameTime)
                 Host.Frame();
             Assert.True(condition(), "not reached in " + seconds + " s");
+        }
+
+        /// <summary>A track with only edge fill on it, run until the player is spawned.</summary>
+        public static World EmptyTrack()
+        {
+            Load("trackTest");
+            ObjectPlacing placer = GameObject.Find("ObjectPlacer").GetComponent<ObjectPlacing>();
+            placer.SpawnObjects = placer.SpawnObjects.Where(s => s.SpawnType == ObjectPlacing.BiathlonObjectStack.SpawnTypes.TrackEdgeFill).ToArray();
+            RunUntil(() => World.currentWorld.playerSpawned, 10);
+            return World.currentWorld;
+        }
+
+        /// <summary>A trigger with the tag, as the objects placed on the track are.</summary>
+        public static GameObject Trigger(string tag, Vector3 position)
+        {
+            GameObject item = new GameObject(tag);
+            item.tag = tag;
+            item.transform.position = position;
+            item.AddComponent<BoxCollider>().isTrigger = true;
+            return item;
         }
 
         /// <summary>Loads the track and runs until the player is spawned.</summary>

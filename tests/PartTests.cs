@@ -19,11 +19,7 @@ namespace Biathlon.Tests
         private static World Track()
         {
             Game.Played();
-            Game.Load("trackTest");
-            ObjectPlacing placer = GameObject.Find("ObjectPlacer").GetComponent<ObjectPlacing>();
-            placer.SpawnObjects = placer.SpawnObjects.Where(s => s.SpawnType == ObjectPlacing.BiathlonObjectStack.SpawnTypes.TrackEdgeFill).ToArray();
-            World world = World.currentWorld;
-            Game.RunUntil(() => world.playerSpawned, 10);
+            World world = Game.EmptyTrack();
             world.player.SetActive(false);
 
             // A ground as deep as the hills, so the runners always touch the track.
@@ -42,15 +38,6 @@ namespace Biathlon.Tests
             runner.AddComponent<Rigidbody>();
             runner.AddComponent<T>();
             return runner;
-        }
-
-        private static GameObject Obstacle(Vector3 position)
-        {
-            GameObject obstacle = new GameObject("Obstacle");
-            obstacle.tag = "Obstacle";
-            obstacle.transform.position = position;
-            obstacle.AddComponent<BoxCollider>().isTrigger = true;
-            return obstacle;
         }
 
         [Fact]
@@ -104,7 +91,7 @@ namespace Biathlon.Tests
             Assert.True(runner.GetComponent<Rigidbody>().velocity.y > 0);
 
             float z = runner.transform.position.z;
-            Obstacle(runner.transform.position + Vector3.forward * 2);
+            Game.Trigger("Obstacle", runner.transform.position + Vector3.forward * 2);
             Host.Run(2);
             Assert.True(world.textObject.enabled);
             Host.Run(1);
@@ -147,7 +134,7 @@ namespace Biathlon.Tests
             Host.Run(0.5f);
             Assert.Equal(0f, runner.transform.position.x);
 
-            Obstacle(runner.transform.position + Vector3.forward * 5);
+            Game.Trigger("Obstacle", runner.transform.position + Vector3.forward * 5);
             Host.Run(1);
             Assert.Equal(1, movement.obstaclesHit);
         }

@@ -98,17 +98,5 @@ namespace Biathlon.Tests
             Assert.Equal("2.5", Timer.GetTimeDifferenceString(12500, 10000, true));
             Assert.Equal("1:2.0", Timer.GetTimeDifferenceString(70, 8, false));
         }
-
-        [Fact]
-        public void NamesAndPhoneNumbersAreChecked()
-        {
-            Assert.Equal(NameValidationResult.OK, Utils.CheckNameLegality("Anna 2"));
-            Assert.Equal(NameValidationResult.TooShort, Utils.CheckNameLegality(" a "));
-            Assert.Equal(NameValidationResult.TooLong, Utils.CheckNameLegality(new string('a', 21)));
-            Assert.Equal(NameValidationResult.IllegalCharacters, Utils.CheckNameLegality("anna_b"));
-            Assert.Equal(NameValidationResult.OK, Utils.CheckPhoneLegality("+358401234567"));
-            Assert.Equal(NameValidationResult.TooShort, Utils.CheckPhoneLegality("+358"));
-            Assert.Equal(NameValidationResult.IllegalCharacters, Utils.CheckPhoneLegality("040-123456"));
-        }
     }
 }

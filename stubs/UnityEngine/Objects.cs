@@ -209,7 +209,7 @@ namespace UnityEngine
         }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal readonly List<Transform> children = new List<Transform>();
         private Transform _parent;
@@ -220,8 +220,6 @@ namespace UnityEngine
 
         public Transform parent { get { return _parent; } set { SetParent(value, true); } }
         public Transform root { get { return _parent == null ? this : _parent.root; } }
-        public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
 
         public Vector3 lossyScale
         {
@@ -284,8 +282,6 @@ namespace UnityEngine
             }
             return current;
         }
-
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
         internal RectTransform BecomeRect()
         {

@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public enum ForceMode
     {
-        Force,
         Impulse
     }
 
@@ -21,9 +20,10 @@ namespace UnityEngine
         public bool useGravity = true;
         public bool isKinematic;
 
+        /// <summary>An impulse changes the velocity at once.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
+            velocity += force / mass;
         }
     }
 

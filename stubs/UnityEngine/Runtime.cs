@@ -26,11 +26,7 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal readonly float seconds;
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
@@ -404,7 +400,6 @@ namespace UnityEngine
             added.RemoveAll(c => c.destroyed);
 
             if (pendingScene >= 0) DoLoadScene(pendingScene);
-            Input.EndFrame();
         }
 
         internal static void Quit()

@@ -48,19 +48,14 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None,
-        Escape,
-        Return,
-        Space
+        Escape
     }
 
     public enum TouchPhase
     {
         Began,
         Moved,
-        Stationary,
-        Ended,
-        Canceled
+        Ended
     }
 
     public struct Touch
@@ -103,8 +98,6 @@ namespace UnityEngine
             _keysDown = new HashSet<KeyCode>(hostKeys);
             hostKeys.Clear();
         }
-
-        internal static void EndFrame() { }
 
         public static bool GetMouseButtonDown(int button) { return button == 0 && _down; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && _up; }

@@ -28,7 +28,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public string name;
-        public int buildIndex;
     }
 
     public static class SceneManager
@@ -49,7 +48,7 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetActiveScene()
         {
-            return new Scene { name = Host.ActiveScene, buildIndex = Runtime.activeScene };
+            return new Scene { name = Host.ActiveScene };
         }
     }
 }
