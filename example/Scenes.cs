@@ -184,12 +184,7 @@ namespace Example
                 Vector3 position = new Vector3(0, 3 - i * 1.5f, 0);
                 locks.PlayButtons[i] = Button("play " + stages[i], position, buttons.transform);
                 if (i > 0)
-                {
-                    GameObject lockButton = Make("lock " + stages[i], position, buttons.transform);
-                    lockButton.AddComponent<BoxCollider>().size = new Vector3(2.5f, 1, 0.2f);
-                    lockButton.AddComponent<resultButtonController>();
-                    locks.LockButtons[i] = lockButton;
-                }
+                    locks.LockButtons[i] = Button("lock " + stages[i], position, buttons.transform);
             }
 
             locks.Popup = Make("Popup", new Vector3(0, 0, -1));
@@ -316,7 +311,7 @@ namespace Example
             world.textObject = UiText("DebugText", worldObject.transform);
             worldObject.SetActive(true);
 
-            SeasonSceneSelector season = Make("SeasonSceneSelector", Vector3.zero).AddComponent<SeasonSceneSelector>();
+            Make("SeasonSceneSelector", Vector3.zero).AddComponent<SeasonSceneSelector>();
         }
 
         private static GameObject ProgressBar(string name, int bars, Transform parent)

@@ -1,5 +1,5 @@
 // Stand-in for the simplex noise library the game used: real 1D and 2D simplex noise written from
-// the algorithm (skewed simplex grid, gradient contributions with a (1 - d^2)^4 falloff). Values
+// the algorithm (skewed simplex grid, gradient contributions with a fourth-power falloff). Values
 // lie in -1..1 and the same input always gives the same value.
 using System;
 
