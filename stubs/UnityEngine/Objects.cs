@@ -141,20 +141,6 @@ namespace UnityEngine
         {
             return Runtime.objects.FirstOrDefault(o => o.Live && o.tag == tag);
         }
-
-        public static GameObject CreatePrimitive(PrimitiveType type)
-        {
-            GameObject primitive = new GameObject(type.ToString());
-            primitive.AddComponent<MeshFilter>().sharedMesh = Mesh.Cube();
-            primitive.AddComponent<MeshRenderer>();
-            primitive.AddComponent<BoxCollider>();
-            return primitive;
-        }
-    }
-
-    public enum PrimitiveType
-    {
-        Cube
     }
 
     public class Component : Object

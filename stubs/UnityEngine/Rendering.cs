@@ -45,14 +45,6 @@ namespace UnityEngine
             }
             _normals = sums.Select(n => n.normalized).ToArray();
         }
-
-        internal static Mesh Cube()
-        {
-            Mesh cube = new Mesh { name = "Cube" };
-            cube.vertices = new[] { new Vector3(-0.5f, -0.5f, -0.5f), new Vector3(0.5f, 0.5f, 0.5f) };
-            cube.RecalculateBounds();
-            return cube;
-        }
     }
 
     public class MeshFilter : Component
