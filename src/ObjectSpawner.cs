@@ -77,6 +77,7 @@ public class ObjectSpawner : MonoBehaviour
         SpawnObjects(_obstacles, BiathlonObjectType.Obstacle);
         SpawnObjects(_decorations, BiathlonObjectType.Decoration);
         SpawnObjects(_coins, BiathlonObjectType.Coin);
+        SpawnObjects(_boosters, BiathlonObjectType.Booster);
     }
 
     private void Init()
@@ -268,6 +269,7 @@ public class ObjectSpawner : MonoBehaviour
 
                 // Later spacing checks for this object measure from here.
                 spawnObject.LastSpawnZ = lastPosition.z;
+                IncrementObjectLastSpawnZ(objectType, spawnZ);
 
                 switch (objectType)
                 {
@@ -282,8 +284,7 @@ public class ObjectSpawner : MonoBehaviour
                         break;
                     case BiathlonObjectType.Obstacle:
                         // The key is the zone start plus the loop indices, not spawnZ.
-                        // Dictionary.Add throws if the same key is already present.
-                        _obstacleObjects.Add(i + j + z, spawnObject);
+                        _obstacleObjects[i + j + z] = spawnObject;
                         _obstaclesSpawned++;
                         break;
                 }
@@ -453,10 +454,9 @@ public class ObjectSpawner : MonoBehaviour
                 }
 
                 newBiathlonObjects[j + k] = objectList[i];
-
-                if ((j + 1) > (objectList[i].SpawnChance * 1000))
-                    k++;
             }
+
+            k += (int)(objectList[i].SpawnChance * 1000);
         }
 
         return newBiathlonObjects;

@@ -274,9 +274,9 @@ public class Progression : MonoBehaviour
 
                 int a;
 
-                // Even rounds stand and odd rounds are prone, so round 3 is Prone and round 4 is
-                // Stand. Round 6 overrides this with Result.
-                if (PlayerCurrentShooting % 2 == 0)
+                // After an odd round the next range is Stand and after an even one Prone, so round 3
+                // leads to Stand and round 4 to Prone. Round 6 overrides this with Result.
+                if (PlayerCurrentShooting % 2 == 1)
                 {
                     a = (int)World.PositionType.Stand;
                 }
@@ -298,7 +298,7 @@ public class Progression : MonoBehaviour
                 int b;
 
                 // Same alternation as Pro, but the Result override comes at round 8.
-                if (PlayerCurrentShooting%2 == 0)
+                if (PlayerCurrentShooting%2 == 1)
                 {
                     b = (int)World.PositionType.Stand;
                 }

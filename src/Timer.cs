@@ -67,8 +67,8 @@ public class Timer : MonoBehaviour {
     }
 
     /// <summary>
-    /// Expects "m:s.ms" with the digits after the dot taken as milliseconds, so "1:05.300" gives
-    /// 65300. Any parse failure logs an error and returns 0.
+    /// Expects "m:s.f" with the digits after the dot taken as a fraction of a second, so
+    /// "1:05.300" gives 65300 and "1:5.9" gives 65900. Any parse failure logs an error and returns 0.
     /// </summary>
     public static int ConvertStringToTime(string time) {
         try {
@@ -78,7 +78,7 @@ public class Timer : MonoBehaviour {
 
             int minutes = int.Parse(time.Split(':')[0]);
             int seconds = int.Parse(time.Split(':')[1].Split('.')[0]);
-            int ms = int.Parse(time.Split('.')[1]);
+            int ms = int.Parse(time.Split('.')[1].PadRight(3, '0'));
 
             return ms + (seconds * 1000) + (minutes * 60 * 1000);
         } catch (Exception) {

@@ -172,7 +172,7 @@ public class TutorialMovement : MonoBehaviour
 
     void CheckXAxisMovementLimits()
     {
-        // Lane centres are -SidewayMovementLimit, 0 and +SidewayMovementLimit. Once x comes within
+        // Lane centres are the track's middle and SidewayMovementLimit either side. Once x comes within
         // sidewayPrecision of the current lane's centre, x is snapped there and sideways velocity
         // stopped. Sideways travel per physics step (2 × MovementSpeed × fixed timestep) must stay
         // under 2 × sidewayPrecision = 0.5, or the player can step past the window. With speed 10
@@ -181,24 +181,24 @@ public class TutorialMovement : MonoBehaviour
         {
             //left
             case -1:
-                if (BiathlonMath.IsWithinRange(transform.position.x, -SidewayMovementLimit, sidewayPrecision))
+                if (BiathlonMath.IsWithinRange(transform.position.x, World.currentWorld.trackWidth / 2f - SidewayMovementLimit, sidewayPrecision))
                 {
-                    transform.position = new Vector3(-SidewayMovementLimit, transform.position.y, transform.position.z);
+                    transform.position = new Vector3(World.currentWorld.trackWidth / 2f - SidewayMovementLimit, transform.position.y, transform.position.z);
                     _rigidbody.velocity = new Vector3(0, _rigidbody.velocity.y, _rigidbody.velocity.z);
                 }
                 break;
             case 0:
-                if (BiathlonMath.IsWithinRange(transform.position.x, 0, sidewayPrecision))
+                if (BiathlonMath.IsWithinRange(transform.position.x, World.currentWorld.trackWidth / 2f, sidewayPrecision))
                 {
-                    transform.position = new Vector3(0, transform.position.y, transform.position.z);
+                    transform.position = new Vector3(World.currentWorld.trackWidth / 2f, transform.position.y, transform.position.z);
                     _rigidbody.velocity = new Vector3(0, _rigidbody.velocity.y, _rigidbody.velocity.z);
                 }
 
                 break;
             case 1:
-                if (BiathlonMath.IsWithinRange(transform.position.x, SidewayMovementLimit, sidewayPrecision))
+                if (BiathlonMath.IsWithinRange(transform.position.x, World.currentWorld.trackWidth / 2f + SidewayMovementLimit, sidewayPrecision))
                 {
-                    transform.position = new Vector3(SidewayMovementLimit, transform.position.y, transform.position.z);
+                    transform.position = new Vector3(World.currentWorld.trackWidth / 2f + SidewayMovementLimit, transform.position.y, transform.position.z);
                     _rigidbody.velocity = new Vector3(0, _rigidbody.velocity.y, _rigidbody.velocity.z);
                 }
                 break;

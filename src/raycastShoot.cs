@@ -324,6 +324,7 @@ public class raycastShoot : MonoBehaviour {
 				Debug.Log("Kierros " + Counter.roundCounter +" pelattu");
 				AnalyticManager.CompleteShootingLevel(Counter.level, Counter.roundCounter, Counter.shots);
 				nextLevel = true;
+				Progression.CompleteShooting();
 
 				GameObject lvlProg = GameObject.Find("LevelProgress");
 				lvlProg.GetComponent<LevelProgress>().UpdateStages();

@@ -348,6 +348,7 @@ public class raycastShootLvl1 : MonoBehaviour {
 			Debug.Log ("Kierros " + Counter.roundCounter + " pelattu");
 			AnalyticManager.CompleteShootingLevel(Counter.level,Counter.roundCounter,Counter.shots);
 			nextLevel = true;
+			Progression.CompleteShooting();
 			GameObject levelProgress = GameObject.Find("LevelProgress");
 			levelProgress.GetComponent<LevelProgress>().UpdateStages();
 

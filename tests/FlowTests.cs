@@ -252,14 +252,17 @@ namespace Biathlon.Tests
             Game.Played();
             Counter.roundCounter = 1;
             Progression.PlayerCurrentShooting = 2;
+            // The spread gun, whose round completes for Progression too; a volley may miss.
+            PlayerPrefs.SetInt("selectedGun", 2);
             Game.Load("standPositionLevel");
-            for (int i = 0; i < 5; i++)
+            for (int i = 0; i < 30 && Counter.roundCounter < 2; i++)
             {
                 Host.Run(1.2f);
                 Click();
             }
 
             Assert.Equal(2, Counter.roundCounter);
+            Assert.Equal(3, Progression.PlayerCurrentShooting);
             Game.RunUntil(() => Host.ActiveScene == "trackTest", 3);
             Assert.Equal(World.PositionType.Result, World.nextPosition);
         }

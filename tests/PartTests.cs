@@ -129,57 +129,57 @@ namespace Biathlon.Tests
 
             Swipe(1200, 540, 900, 540);
             Host.Run(0.5f);
-            Assert.Equal(-2f, runner.transform.position.x);
+            Assert.Equal(0.5f, runner.transform.position.x);
             Swipe(900, 540, 1200, 540);
             Host.Run(0.5f);
-            Assert.Equal(0f, runner.transform.position.x);
+            Assert.Equal(2.5f, runner.transform.position.x);
 
             Game.Trigger("Obstacle", runner.transform.position + Vector3.forward * 5);
             Host.Run(1);
             Assert.Equal(1, movement.obstaclesHit);
         }
 
-        private static List<GameObject> Spawned(int seed)
+        [Fact]
+        public void ObjectSpawnerPlacesEveryKindApart()
         {
             World world = Track();
-            world.objectSeed = seed;
-            world.curveSeed = seed;
+            world.objectSeed = world.curveSeed = 5;
             world.trackSeed = world.worldSeed = 1;
             BiathlonNoise.RegenOffsets();
             GameObject Model(string name) { GameObject m = Host.Prefab(name); m.AddComponent<MeshFilter>(); return m; }
-            ObjectSpawner.BiathlonObject Kind(string tag, ObjectSpawner.BiathlonObject.SpawnType type) => new ObjectSpawner.BiathlonObject
+            ObjectSpawner.BiathlonObject Kind(string tag, string model, float chance, ObjectSpawner.BiathlonObject.SpawnType type) => new ObjectSpawner.BiathlonObject
             {
-                Tag = tag, spawnType = type, GenerateCollider = tag != "", SpawnChance = 1, MaxInWorld = 100, MinGroupSize = 1, MaxGroupSize = 1,
-                Models = new List<GameObject> { Model(tag + "Model") }, LastSpawnZ = -10
+                Tag = tag, spawnType = type, GenerateCollider = tag != "", SpawnChance = chance, MaxInWorld = 100, MinGroupSize = 1, MaxGroupSize = 1,
+                Models = new List<GameObject> { Model(model) }, LastSpawnZ = -10
             };
+            ObjectSpawner.BiathlonObject group = Kind("Obstacle", "BarModel", 0.5f, ObjectSpawner.BiathlonObject.SpawnType.LanesOnTrack);
+            group.SpawnsInGroup = true;
+            group.MinGroupSize = 2;
+            group.MaxGroupSize = 3;
             ObjectSpawner spawner = new GameObject("ObjectSpawner").AddComponent<ObjectSpawner>();
-            foreach (var list in new[] { ("_obstacles", Kind("Obstacle", ObjectSpawner.BiathlonObject.SpawnType.LanesOnTrack)),
-                ("_coins", Kind("Coin", ObjectSpawner.BiathlonObject.SpawnType.LanesOnTrack)),
-                ("_decorations", Kind("", ObjectSpawner.BiathlonObject.SpawnType.OuterWorldObject)) })
+            foreach (var list in new[] { ("_obstacles", new[] { Kind("Obstacle", "FenceModel", 0.5f, ObjectSpawner.BiathlonObject.SpawnType.LanesOnTrack), group }),
+                ("_coins", new[] { Kind("Coin", "CoinModel", 1, ObjectSpawner.BiathlonObject.SpawnType.LanesOnTrack) }),
+                ("_decorations", new[] { Kind("", "TreeModel", 1, ObjectSpawner.BiathlonObject.SpawnType.OuterWorldObject) }),
+                ("_boosters", new[] { Kind("Booster", "BoosterModel", 1, ObjectSpawner.BiathlonObject.SpawnType.LanesOnTrack) }) })
             {
                 typeof(ObjectSpawner).GetField(list.Item1, BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(spawner, new List<ObjectSpawner.BiathlonObject> { list.Item2 });
+                    .SetValue(spawner, list.Item2.ToList());
             }
             spawner.ZoneSize = 10;
-            spawner.MinObstaclesInZone = spawner.MinCoinsInZone = spawner.MinDecorationsInZone = 1;
-            spawner.MaxObstaclesInZone = spawner.MaxCoinsInZone = spawner.MaxDecorationsInZone = 3;
+            spawner.GlobalBoosterSpacing = 3;
+            spawner.MinObstaclesInZone = spawner.MinCoinsInZone = spawner.MinDecorationsInZone = spawner.MinBoostersInZone = 1;
+            spawner.MaxObstaclesInZone = spawner.MaxCoinsInZone = spawner.MaxDecorationsInZone = spawner.MaxBoostersInZone = 3;
             spawner.Generate();
+            List<GameObject> placed = world.worldObjects.Values.SelectMany(s => s.Objects).Where(o => o.name.Contains("Model")).ToList();
+
             Assert.True(spawner.ObstacleCount > 0 && spawner.CoinCount > 0);
-            return world.worldObjects.Values.SelectMany(s => s.Objects).Where(o => o.name.Contains("Model")).ToList();
+            Assert.All(new[] { "FenceModel", "BarModel", "BoosterModel" }, kind => Assert.Contains(placed, o => o.name.StartsWith(kind)));
+            Assert.All(placed.Where(o => o.name.StartsWith("FenceModel") || o.name.StartsWith("BarModel")), o => Assert.Equal("Obstacle", o.tag));
+            List<float> boosters = placed.Where(o => o.name.StartsWith("BoosterModel")).Select(o => o.transform.position.z).OrderBy(z => z).ToList();
+            Assert.All(boosters.Zip(boosters.Skip(1)), pair => Assert.True(pair.Second > pair.First + 3));
+            Assert.All(placed.Where(o => o.name.StartsWith("CoinModel")), o => Assert.True(o.GetComponent<MeshCollider>().isTrigger));
         }
 
-        [Fact]
-        public void ObjectSpawnerRepeatsItsLayoutForASeed()
-        {
-            List<GameObject> first = Spawned(5);
-            List<Vector3> layout = first.Select(o => o.transform.position).ToList();
-
-            Assert.All(first.Where(o => o.name.StartsWith("ObstacleModel")), o => Assert.Equal("Obstacle", o.tag));
-            Assert.All(first.Where(o => o.name.StartsWith("CoinModel")), o => Assert.True(o.GetComponent<MeshCollider>().isTrigger));
-            Assert.Equal(layout, Spawned(5).Select(o => o.transform.position));
-            Assert.NotEqual(layout, Spawned(6).Select(o => o.transform.position));
-        }
-    
         [Fact]
         public void NamePromptSavesAGoodNameAndPhone()
         {

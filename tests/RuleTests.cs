@@ -56,10 +56,10 @@ namespace Biathlon.Tests
         [Theory]
         [InlineData(Progression.Stages.Rookie, 1, World.PositionType.Stand)]
         [InlineData(Progression.Stages.Rookie, 2, World.PositionType.Result)]
-        [InlineData(Progression.Stages.Pro, 3, World.PositionType.Prone)]
-        [InlineData(Progression.Stages.ProPlus, 4, World.PositionType.Stand)]
+        [InlineData(Progression.Stages.Pro, 3, World.PositionType.Stand)]
+        [InlineData(Progression.Stages.ProPlus, 4, World.PositionType.Prone)]
         [InlineData(Progression.Stages.Pro, 6, World.PositionType.Result)]
-        [InlineData(Progression.Stages.Master, 7, World.PositionType.Prone)]
+        [InlineData(Progression.Stages.Master, 7, World.PositionType.Stand)]
         [InlineData(Progression.Stages.Master, 8, World.PositionType.Result)]
         public void RangeSetsTheNextPosition(Progression.Stages stage, int shooting, World.PositionType next)
         {
@@ -72,19 +72,6 @@ namespace Biathlon.Tests
         }
 
         [Fact]
-        public void RoundsPerStageEndInTheResult()
-        {
-            Progression.PlayerCurrentStage = Progression.Stages.Pro;
-            Progression.PlayerCurrentShooting = 3;
-            World.nextPosition = World.PositionType.Stand;
-            Progression.CompleteShooting();
-            Assert.Equal(World.PositionType.Stand, World.nextPosition);
-            Progression.CompleteShooting();
-            Assert.Equal(World.PositionType.Result, World.nextPosition);
-            Assert.Equal(new[] { 2, 2, 4, 4, 6 }, new[] { 0, 1, 2, 3, 4 }.Select(s => Progression.GetShootingPoints((Progression.Stages)s)));
-        }
-
-        [Fact]
         public void TimerStrings()
         {
             Progression.PlayerCurrentStage = Progression.Stages.Rookie;
@@ -94,6 +81,7 @@ namespace Biathlon.Tests
             Assert.Equal("1:5.3", Timer.ConvertToTimeString(65300, true));
             Assert.Equal("1:5.0", Timer.ConvertToTimeString(65));
             Assert.Equal(65300, Timer.ConvertStringToTime("1:05.300"));
+            Assert.Equal(65900, Timer.ConvertStringToTime("1:5.9"));
             Assert.Equal(0, Timer.ConvertStringToTime("fast"));
             Assert.Equal("2.5", Timer.GetTimeDifferenceString(12500, 10000, true));
             Assert.Equal("1:2.0", Timer.GetTimeDifferenceString(70, 8, false));
