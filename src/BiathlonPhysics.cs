@@ -26,8 +26,7 @@ public static class BiathlonPhysics
             position.y = BiathlonNoise.GetTrackHeightValue(position.z) + (isDucking ? 0.5f : 1f);
 
             Rigidbody body = skier.GetComponent<Rigidbody>();
-            if (body != null)
-                body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
+            body.velocity = new Vector3(body.velocity.x, 0, body.velocity.z);
         }
 
         skier.position = position;

@@ -14,7 +14,7 @@ public class CoinMagnetBooster : MonoBehaviour
 
     void Update()
     {
-        if (!_moving || BoosterHandler.Instance == null)
+        if (!_moving)
             return;
 
         transform.position = Vector3.MoveTowards(transform.position, BoosterHandler.Instance.transform.position,

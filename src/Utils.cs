@@ -12,7 +12,7 @@ public static class Utils
     /// </summary>
     public static NameValidationResult CheckNameLegality(string name)
     {
-        if (name == null || name.Trim().Length < MinNameLength)
+        if (name.Trim().Length < MinNameLength)
             return NameValidationResult.TooShort;
         if (name.Length > MaxNameLength)
             return NameValidationResult.TooLong;
@@ -30,7 +30,7 @@ public static class Utils
     /// </summary>
     public static NameValidationResult CheckPhoneLegality(string phone)
     {
-        string digits = phone != null && phone.StartsWith("+") ? phone.Substring(1) : phone ?? string.Empty;
+        string digits = phone.StartsWith("+") ? phone.Substring(1) : phone;
 
         if (digits.Length < MinPhoneDigits)
             return NameValidationResult.TooShort;

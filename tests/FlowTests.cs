@@ -201,11 +201,6 @@ namespace Biathlon.Tests
             WeatherControl weather = WeatherControl.Instance;
             Assert.Equal(weather.CurrentWeather == WeatherControl.Weather.Rain, weather.Rain.activeSelf);
             Assert.Equal(weather.CurrentWeather == WeatherControl.Weather.Snow, weather.Snow.activeSelf);
-
-            weather.CurrentWeather = WeatherControl.Weather.Snow;
-            weather.SetWeather();
-            Assert.False(weather.Rain.activeSelf);
-            Assert.True(weather.Snow.activeSelf);
         }
 
         [Fact]

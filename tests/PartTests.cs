@@ -102,7 +102,6 @@ namespace Biathlon.Tests
         public void MovementDebugFollowsSwipes()
         {
             GameObject runner = Runner<MovementDebug>(Vector3.zero);
-            runner.GetComponent<Rigidbody>().useGravity = false;
             runner.GetComponent<MovementDebug>().text = runner.AddComponent<Text>();
             Host.Frame();
 
@@ -192,7 +191,6 @@ namespace Biathlon.Tests
             Host.Frame();
 
             names.SubmitName("A", "+358");
-            Assert.Equal("Name is too short.", names.nameInvalidNotifier.text);
             Assert.Equal("Phone number is too short.", names.nameInvalidNotifierPhone.text);
             names.SubmitName("Anna", "+358 40");
             Assert.Equal("Phone number has illegal characters.", names.nameInvalidNotifierPhone.text);

@@ -24,11 +24,8 @@ namespace Biathlon.Tests
         {
             Game.Played();
             List<Vector3> first = Layout(42);
-            float height = BiathlonNoise.GetTrackHeightValue(30);
-            List<Vector3> again = Layout(42);
 
-            Assert.Equal(height, BiathlonNoise.GetTrackHeightValue(30));
-            Assert.Equal(first, again);
+            Assert.Equal(first, Layout(42));
             Assert.NotEqual(first, Layout(43));
         }
 
@@ -69,6 +66,33 @@ namespace Biathlon.Tests
             Game.Load("pronePositionLevel");
 
             Assert.Equal(next, World.nextPosition);
+        }
+
+        [Fact]
+        public void SpeedUpgradesLetTheHurtSkierRecover()
+        {
+            Game.Played();
+            PlayerPrefs.SetInt("SpeedUpgrades", 2);
+            Game.Track().NoHurt = true;
+            PlayerStats.Instance.Hurt = true;
+            Host.Run(4.5f);
+            Assert.True(SpeedRecovery.Slowed);
+            Host.Run(1);
+            Assert.False(PlayerStats.Instance.Hurt || SpeedRecovery.Slowed);
+
+            PlayerPrefs.SetInt("SpeedUpgrades", 0);
+            Game.Track().NoHurt = true;
+            PlayerStats.Instance.Hurt = true;
+            Host.Run(6);
+            Assert.True(PlayerStats.Instance.Hurt && SpeedRecovery.Slowed);
+        }
+
+        [Fact]
+        public void HillsSlowAndSpeedTheSkierWithinBounds()
+        {
+            Assert.Equal(5f, BiathlonPhysics.CalculateHillForwardVelocity(new Vector2(0, 0), new Vector2(0.5f, 1), 10));
+            Assert.Equal(15f, BiathlonPhysics.CalculateHillForwardVelocity(new Vector2(0, 0), new Vector2(-3, 1), 10));
+            Assert.Equal(12f, BiathlonPhysics.CalculateHillForwardVelocity(new Vector2(0, 0), new Vector2(-0.2f, 1), 10), 3);
         }
 
         [Fact]

@@ -28,6 +28,17 @@ namespace Biathlon.Tests
             Assert.Equal("4", row.RankText.text);
             Assert.Equal("1:40.2", row.TimeText.text);
 
+            // A drag on the list scrolls it by a fiftieth of the drag, between its bounds.
+            ScrollableView list = GameObject.Find("ResultListContent").GetComponent<ScrollableView>();
+            Host.SetMouse(960, 540, false);
+            Host.Run(0.6f);
+            list.PressedDown();
+            Example.Program.Run("swipe 960 540 960 565");
+            Assert.Equal(0.5f, list.transform.position.y, 3);
+            list.PressedDown();
+            Example.Program.Run("swipe 960 565 960 965");
+            Assert.Equal(list.maxY, list.transform.position.y);
+
             Game.Tap("Shot statistics");
             Host.Run(0.2f);
             Assert.Null(GameObject.Find("Results"));

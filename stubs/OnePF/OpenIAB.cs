@@ -74,13 +74,12 @@ namespace OnePF
 
     public static class OpenIAB
     {
-        private static readonly Dictionary<string, string> _skus = new Dictionary<string, string>();
         private static bool _payNext;
 
         /// <summary>For a test's own use only: the next purchase is paid.</summary>
         public static void PayNextPurchase() { _payNext = true; }
 
-        public static void mapSku(string sku, string storeName, string storeSku) { _skus[storeName + "/" + sku] = storeSku; }
+        public static void mapSku(string sku, string storeName, string storeSku) { }
 
         public static void init(Options options) { OpenIABEventManager.BillingSupported(); }
 

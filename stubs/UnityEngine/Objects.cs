@@ -63,7 +63,6 @@ namespace UnityEngine
 
         public string tag = "Untagged";
 
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -103,10 +102,6 @@ namespace UnityEngine
             foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 if (GetComponent(required.type) == null) AddComponent(required.type);
-            }
-            if (type == typeof(RectTransform) || type == typeof(Transform))
-            {
-                return _transform is RectTransform ? _transform : _transform.BecomeRect();
             }
             Component component = (Component)Activator.CreateInstance(type);
             component.Attach(this);
@@ -157,7 +152,6 @@ namespace UnityEngine
         public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 
         public T GetComponent<T>() { return _gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return _gameObject.GetComponent(type); }
         public T[] GetComponentsInChildren<T>() { return _gameObject.GetComponentsInChildren<T>(); }
     }
 
@@ -224,7 +218,6 @@ namespace UnityEngine
             set { localRotation = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value; }
         }
 
-        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
         public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
         public Vector3 TransformPoint(Vector3 point) { return position + rotation * Vector3.Scale(lossyScale, point); }
@@ -236,7 +229,6 @@ namespace UnityEngine
             return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
         }
 
-        public void SetParent(Transform newParent) { SetParent(newParent, true); }
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {
@@ -267,25 +259,6 @@ namespace UnityEngine
                 if (current == null) return null;
             }
             return current;
-        }
-
-        internal RectTransform BecomeRect()
-        {
-            RectTransform rect = new RectTransform();
-            rect.Attach(gameObject);
-            rect.localPosition = localPosition;
-            rect.localRotation = localRotation;
-            rect.localScale = localScale;
-            rect._parent = _parent;
-            if (_parent != null) _parent.children[_parent.children.IndexOf(this)] = rect;
-            foreach (Transform child in children)
-            {
-                rect.children.Add(child);
-                child._parent = rect;
-            }
-            gameObject.components[0] = rect;
-            gameObject._transform = rect;
-            return rect;
         }
     }
 

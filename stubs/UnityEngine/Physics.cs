@@ -16,20 +16,16 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public float mass = 1f;
-        public bool useGravity = true;
-        public bool isKinematic;
 
         /// <summary>An impulse changes the velocity at once.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            velocity += force / mass;
+            velocity += force;
         }
     }
 
     public abstract class Collider : Component
     {
-        public bool enabled = true;
         public bool isTrigger;
 
         public abstract Bounds bounds { get; }
@@ -93,7 +89,6 @@ namespace UnityEngine
     public class Collision
     {
         public Collider collider;
-        public GameObject gameObject { get { return collider.gameObject; } }
     }
 
     public static class Physics
@@ -109,7 +104,7 @@ namespace UnityEngine
 
         private static List<Collider> LiveColliders()
         {
-            return Runtime.LiveComponents().OfType<Collider>().Where(c => c.enabled).ToList();
+            return Runtime.LiveComponents().OfType<Collider>().ToList();
         }
 
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo)
@@ -157,8 +152,7 @@ namespace UnityEngine
             List<Rigidbody> bodies = Runtime.LiveComponents().OfType<Rigidbody>().ToList();
             foreach (Rigidbody body in bodies)
             {
-                if (body.isKinematic) continue;
-                if (body.useGravity) body.velocity += gravity * step;
+                body.velocity += gravity * step;
                 body.transform.position += body.velocity * step;
             }
 

@@ -60,7 +60,6 @@ namespace UnityEngine
 
     public class Renderer : Component
     {
-        public bool enabled = true;
         public Material sharedMaterial;
 
         public Material material { get { return sharedMaterial ?? (sharedMaterial = new Material()); } set { sharedMaterial = value; } }
@@ -101,11 +100,9 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        private Vector3[] _positions = new Vector3[0];
-
         public void SetWidth(float start, float end) { }
-        public void SetVertexCount(int count) { Array.Resize(ref _positions, count); }
-        public void SetPosition(int index, Vector3 position) { _positions[index] = position; }
+        public void SetVertexCount(int count) { }
+        public void SetPosition(int index, Vector3 position) { }
     }
 
     public class Texture : Object
@@ -156,11 +153,10 @@ namespace UnityEngine
     {
         /// <summary>The last state played or triggered.</summary>
         public string state = string.Empty;
-        private readonly Dictionary<string, float> _floats = new Dictionary<string, float>();
 
         public void Play(string stateName) { state = stateName; }
         public void SetTrigger(string name) { state = name; }
-        public void SetFloat(string name, float value) { _floats[name] = value; }
+        public void SetFloat(string name, float value) { }
     }
 
     public class AudioClip : Object
@@ -171,15 +167,13 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1f;
-        public bool isPlaying;
 
         public void Play()
         {
-            isPlaying = true;
             Debug.Log("[host] clip played: " + (clip == null ? name : clip.name));
         }
 
-        public void Stop() { isPlaying = false; }
+        public void Stop() { }
 
         public static void PlayClipAtPoint(AudioClip clip, Vector3 position)
         {

@@ -231,7 +231,6 @@ namespace UnityEngine
                     return;
                 }
                 if (c.gameObject.Live && c.awoken && c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnDisable");
-                if (c.awoken) Send(c, "OnDestroy");
                 c.destroyed = true;
                 StopWork(c);
                 return;
@@ -242,7 +241,6 @@ namespace UnityEngine
                 foreach (Component c in o.components.ToList())
                 {
                     if (live && c.awoken && c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnDisable");
-                    if (c.awoken) Send(c, "OnDestroy");
                     c.destroyed = true;
                     StopWork(c);
                 }
@@ -287,7 +285,6 @@ namespace UnityEngine
             clone.tag = source.tag;
             clone.activeSelfValue = source.activeSelfValue;
             map[source] = clone;
-            if (source.transform is RectTransform) clone.transform.BecomeRect();
             clone.transform.localPosition = source.transform.localPosition;
             clone.transform.localRotation = source.transform.localRotation;
             clone.transform.localScale = source.transform.localScale;
@@ -420,13 +417,10 @@ namespace UnityEngine
         /// <summary>Seconds per frame: the game asks for 30 frames a second.</summary>
         public const float FrameTime = 1f / 30f;
 
-        /// <summary>Every line that Debug and the host print, for tests to read.</summary>
-        public static readonly List<string> Log = new List<string>();
-
         /// <summary>Exceptions the scripts threw; the engine logs them and plays on.</summary>
         public static readonly List<Exception> Errors = new List<Exception>();
 
-        /// <summary>Whether lines go to standard output as well.</summary>
+        /// <summary>Whether lines go to standard output.</summary>
         public static bool Echo = true;
 
         public static bool QuitRequested { get { return Runtime.quit; } }
@@ -437,7 +431,6 @@ namespace UnityEngine
         public static void Reset()
         {
             Runtime.Reset();
-            Log.Clear();
             Errors.Clear();
             Time.Reset();
             Input.Reset();
@@ -487,7 +480,6 @@ namespace UnityEngine
         /// <summary>Repeats of one line in a row are printed once, with their count.</summary>
         public static void Print(string line)
         {
-            Log.Add(line);
             if (!Echo) return;
             if (line == _lastEchoed)
             {

@@ -217,9 +217,7 @@ namespace UnityEngine
         private static object Read(Type type, JsonElement value)
         {
             if (type == typeof(string)) return value.GetString();
-            if (type == typeof(int)) return value.GetInt32();
             if (type == typeof(float)) return value.GetSingle();
-            if (type == typeof(bool)) return value.GetBoolean();
             if (type.IsEnum) return Enum.ToObject(type, value.GetInt32());
             if (type.IsArray)
             {

@@ -19,7 +19,6 @@ namespace UnityEngine.UI
     public class Image : Graphic
     {
         public float fillAmount = 1f;
-        public Sprite sprite;
     }
 }
 
