@@ -55,14 +55,13 @@ namespace UnityEngine
     public sealed class GameObject : Object
     {
         internal readonly List<Component> components = new List<Component>();
-        internal Transform _transform;
+        private readonly Transform _transform;
         internal bool activeSelfValue = true;
         /// <summary>Prefabs and objects still being cloned are assets: not part of the scene.</summary>
         internal bool isAsset;
         internal bool keepOnLoad;
 
         public string tag = "Untagged";
-
 
         public GameObject(string name)
         {
@@ -228,7 +227,6 @@ namespace UnityEngine
             Vector3 scale = lossyScale;
             return new Vector3(local.x / scale.x, local.y / scale.y, local.z / scale.z);
         }
-
 
         public void SetParent(Transform newParent, bool worldPositionStays)
         {

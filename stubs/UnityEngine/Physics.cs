@@ -149,14 +149,16 @@ namespace UnityEngine
         /// <summary>One fixed step: moves the bodies, then sends the overlap messages.</summary>
         internal static void Simulate(float step)
         {
-            List<Rigidbody> bodies = Runtime.LiveComponents().OfType<Rigidbody>().ToList();
+            // Moving bodies changes no liveness: one list of live components serves both.
+            IEnumerable<Component> live = Runtime.LiveComponents();
+            List<Rigidbody> bodies = live.OfType<Rigidbody>().ToList();
             foreach (Rigidbody body in bodies)
             {
                 body.velocity += gravity * step;
                 body.transform.position += body.velocity * step;
             }
 
-            List<Collider> colliders = LiveColliders();
+            List<Collider> colliders = live.OfType<Collider>().ToList();
             HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
             foreach (Rigidbody body in bodies)
             {

@@ -230,23 +230,23 @@ namespace UnityEngine
                     obj.destroyed = true;
                     return;
                 }
-                if (c.gameObject.Live && c.awoken && c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnDisable");
-                c.destroyed = true;
-                StopWork(c);
+                DestroyComponent(c, c.gameObject.Live);
                 return;
             }
             foreach (GameObject o in Subtree(go).ToList())
             {
                 bool live = o.Live;
-                foreach (Component c in o.components.ToList())
-                {
-                    if (live && c.awoken && c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnDisable");
-                    c.destroyed = true;
-                    StopWork(c);
-                }
+                foreach (Component c in o.components.ToList()) DestroyComponent(c, live);
             }
             foreach (GameObject o in Subtree(go).ToList()) o.destroyed = true;
             if (go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
+        }
+
+        private static void DestroyComponent(Component c, bool live)
+        {
+            if (live && c.awoken && c is Behaviour && ((Behaviour)c).enabled) Send(c, "OnDisable");
+            c.destroyed = true;
+            StopWork(c);
         }
 
         internal static void KeepOnLoad(Object target)
