@@ -161,7 +161,7 @@ namespace Example
             GameObject nameChange = Make("nameChange", new Vector3(0, -1.5f, 0), parent);
             NameChanger changer = nameChange.AddComponent<NameChanger>();
             changer.skin = Skin();
-            // The field lies over screen point (600, 180), where nothing else can be pressed.
+            // The field lies over screen point (600, 800), where nothing else can be pressed.
             changer.targetWorldCoordinates = new Vector2(-4, 3);
             changer.nameInvalidNotifier = Label("nameInvalid", new Vector3(0, -1.8f, 0), nameChange.transform);
             Button("acceptName", new Vector3(-2, -2.5f, 0), nameChange.transform);

@@ -15,6 +15,7 @@ public class CoinAnimation : MonoBehaviour {
     // Call this function to play animation once
     public static void PlayAnimationOnce()
     {
-        _coinAnimator.Play("coinAnimation");
+        // From the state's start, so a pickup during the animation replays it.
+        _coinAnimator.Play("coinAnimation", -1, 0f);
     }
 }

@@ -91,15 +91,6 @@ class FlatEnd : MonoBehaviour
         {
             for (float x = -World.currentWorld.outerWorldWidth; x < World.currentWorld.outerWorldWidth + World.currentWorld.trackWidth; x += World.currentWorld.meshRatio)
             {
-                if (x == -World.currentWorld.outerWorldWidth + World.currentWorld.meshRatio)
-                    continue;
-
-                if (x == -40)
-                    continue;
-
-                if (z == 100)
-                    continue;
-
                 // Each quad needs its left and forward neighbours; with a missing key the quad is
                 // skipped, so the left column and last row make no quads.
                 if (!heightmap.ContainsKey(new Vector2(x, z + World.currentWorld.meshRatio)) ||

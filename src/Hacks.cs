@@ -52,6 +52,7 @@ public class Hacks : MonoBehaviour {
 
 	public void ResetUpgrades() {
 		PlayerPrefs.SetInt ("SpeedUpgrades", 0);
+		PlayerPrefs.SetInt ("MagnetUpgrades", 0);
 	}
 
 	/// <summary>

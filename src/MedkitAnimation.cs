@@ -16,6 +16,7 @@ public class MedkitAnimation : MonoBehaviour {
     // Call this function to play animation once
     public static void PlayAnimationOnce()
     {
-        _medkitAnimator.Play("medkitAnimation");
+        // From the state's start, so a pickup during the animation replays it.
+        _medkitAnimator.Play("medkitAnimation", -1, 0f);
     }
 }

@@ -90,6 +90,7 @@ public class MovementDebug : MonoBehaviour {
     public void SpawnPlayer()
     {
         this.transform.position = Vector3.zero;
+        currentTrack = 0;
     }
 
     private void GetSwipeAndroid()

@@ -33,9 +33,10 @@ public class NameChanger : MonoBehaviour
         // Font scales with screen width; a 1920 px screen gives size 64.
         GUI.skin.textField.fontSize = Screen.width / 30;
 
-        //Placing next to the 3D name box
+        //Placing next to the 3D name box; screen y counts from the bottom, GUI y from the top
         Vector3 objectWorldPos = targetWorldCoordinates;
         Vector2 nameScreenPos = Camera.main.WorldToScreenPoint(objectWorldPos);
+        nameScreenPos.y = Screen.height - nameScreenPos.y;
 
         GUI.SetNextControlName("NAME");
         // Typing is capped at 23 characters; SubmitName still checks the length rules.

@@ -43,14 +43,17 @@ public class NamePrompt : MonoBehaviour
         // Font scales with screen width; a 1920 px screen gives size 64.
         GUI.skin.textField.fontSize = Screen.width / 30;
 
-        // Placing text field on screen next to name and phone number
+        // Placing text field on screen next to name and phone number; screen y counts from the
+        // bottom, GUI y from the top
         // Placing next to the 3D name box
         Vector3 objectWorldPos = targetWorldCoordinates;
         Vector2 nameScreenPos = Camera.main.WorldToScreenPoint(objectWorldPos);
+        nameScreenPos.y = Screen.height - nameScreenPos.y;
 
         // Placing next to the 3D phone number box
         Vector3 objectWorldPhone = targetWorldCoordinatesPhone;
         Vector2 phoneScreenPos = Camera.main.WorldToScreenPoint(objectWorldPhone);
+        phoneScreenPos.y = Screen.height - phoneScreenPos.y;
 
         // Name
         GUI.SetNextControlName("PLAYERNAME");

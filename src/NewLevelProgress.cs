@@ -21,7 +21,7 @@ public class NewLevelProgress : MonoBehaviour
     }
 
     /// <summary>
-    /// Creates the instance with new on first use instead of taking it from a scene object.
+    /// Creates the instance on its own object on first use instead of taking it from a scene object.
     /// </summary>
     public static NewLevelProgress Instance
     {
@@ -30,7 +30,7 @@ public class NewLevelProgress : MonoBehaviour
 
             if (_newLevelProgress == null)
             {
-                _newLevelProgress = new NewLevelProgress();
+                _newLevelProgress = new GameObject("NewLevelProgress").AddComponent<NewLevelProgress>();
             }
 
             return _newLevelProgress;

@@ -249,7 +249,7 @@ public class ObjectSpawner : MonoBehaviour
 
                     InstantiateObject(chosenModel,
                                       lastPosition + spawnObject.PositionFix,
-                                      Quaternion.Euler(chosenModel.transform.localRotation.x + spawnObject.RotationFix.x, chosenModel.transform.localRotation.y + spawnObject.RotationFix.y, chosenModel.transform.localRotation.z + spawnObject.RotationFix.z),
+                                      Quaternion.Euler(chosenModel.transform.localEulerAngles + spawnObject.RotationFix),
                                       spawnObject.Tag,
                                       spawnObject.GenerateCollider);
                 }
@@ -262,7 +262,7 @@ public class ObjectSpawner : MonoBehaviour
 
                     InstantiateObject(chosenModel,
                                       lastPosition + spawnObject.PositionFix,
-                                      Quaternion.Euler(chosenModel.transform.localRotation.x + spawnObject.RotationFix.x, chosenModel.transform.localRotation.y + spawnObject.RotationFix.y, chosenModel.transform.localRotation.z + spawnObject.RotationFix.z),
+                                      Quaternion.Euler(chosenModel.transform.localEulerAngles + spawnObject.RotationFix),
                                       spawnObject.Tag,
                                       spawnObject.GenerateCollider);
                 }

@@ -33,6 +33,8 @@ public class PhysicsMovement : MonoBehaviour
 
     public float shakeTime = 0.4f;
     public float shakeAmount = 1f;
+    private bool _shaking;
+    private Coroutine _ducking;
     [HideInInspector] public Rigidbody _rigidbody;
     private bool moved;
 
@@ -146,6 +148,9 @@ public class PhysicsMovement : MonoBehaviour
 
     private IEnumerator ShakeCamera()
     {
+        // A hit during a shake lets that shake run on, so the camera goes back to where it began.
+        if (_shaking) yield break;
+        _shaking = true;
         var elapsed = 0.0f;
         // Saves the local position so the camera returns exactly to it after the shake.
         var camOrgPos = Camera.main.transform.localPosition;
@@ -158,6 +163,7 @@ public class PhysicsMovement : MonoBehaviour
         }
 
         Camera.main.transform.localPosition = camOrgPos;
+        _shaking = false;
     }
 
     private void OnCollisionEnter(Collision col)
@@ -179,7 +185,7 @@ public class PhysicsMovement : MonoBehaviour
         }
     }
 
-    private void OnCollisionLeave(Collision col)
+    private void OnCollisionExit(Collision col)
     {
         if (col.collider.tag == "Track") grounded = false;
     }
@@ -375,7 +381,8 @@ public class PhysicsMovement : MonoBehaviour
 
 
         // Runs one second past the last curve key so the falling part of the curve can finish.
-        while (jumpTimer < jumpCurve.keys[jumpCurve.length - 1].time + 1f)
+        // A landing on the track, which clears isJumping, ends the jump here too.
+        while (isJumping && jumpTimer < jumpCurve.keys[jumpCurve.length - 1].time + 1f)
         {
             jumpTimer += Time.deltaTime;
             jumpSpeedFallOff = jumpCurve.Evaluate(jumpTimer);
@@ -407,12 +414,12 @@ public class PhysicsMovement : MonoBehaviour
 
     private void Duck()
     {
-        StartCoroutine(actualDucking());
+        if (_ducking != null) StopCoroutine(_ducking);
+        _ducking = StartCoroutine(actualDucking());
     }
 
     /// <summary>
-    /// Keeps isDucking true for duckTime seconds; a new duck during an old one starts a second
-    /// timer, and the first timer to finish clears the flag.
+    /// Keeps isDucking true for duckTime seconds; a new duck during an old one restarts the timer.
     /// </summary>
     private IEnumerator actualDucking()
     {

@@ -12,21 +12,21 @@ public class PlayerInventory : MonoBehaviour
     public int MagnetTime;
 
     /// <summary>
-    /// Loads the saved values as soon as the object is built.
+    /// Loads the saved values as soon as the component is added.
     /// </summary>
-    public PlayerInventory()
+    private void Awake()
     {
         GetSavedInventory();
     }
 
     /// <summary>
-    /// Created on first access and cached after that.
+    /// Created on its own object on first access and cached after that.
     /// </summary>
     public static PlayerInventory Instance
     {
         get
         {
-            if (_inventory == null) _inventory = new PlayerInventory();
+            if (_inventory == null) _inventory = new GameObject("PlayerInventory").AddComponent<PlayerInventory>();
 
             return _inventory;
         }

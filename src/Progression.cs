@@ -67,8 +67,8 @@ public class Progression : MonoBehaviour
     private Color _hideColor;
     #endregion
 
-    #region private bool _loaded;
-    private bool _loaded;
+    #region private static bool _loaded;
+    private static bool _loaded;
     #endregion
 
     public int CurrentLevel;
@@ -93,13 +93,19 @@ public class Progression : MonoBehaviour
     // Use this for initialization
     void Start ()
     {
+        // A copy that a reloaded scene brings only reads back the saved progress its Awake reset,
+        // and stays in its scene.
         if (_loaded == true)
+        {
+            GetPlayerProgress();
             return;
+        }
 
         Init();
 
         // Keeps this object alive across scene loads so OnLevelWasLoaded sees every scene change.
         DontDestroyOnLoad(this);
+        _loaded = true;
     }
 	
     // Update is called once per frame

@@ -38,9 +38,9 @@ public class ScrollableView : MonoBehaviour {
 		maxY = Mathf.Clamp(maxY,0,999999);
 
 		BoxCollider bc = GetComponent<BoxCollider>();
-		bc.size = new Vector2(GetComponent<BoxCollider>().size.x,rendererBounds.size.y);
+		bc.size = new Vector3(GetComponent<BoxCollider>().size.x,rendererBounds.size.y,bc.size.z);
 		// The collider center is local, so the world bounds center is shifted by the object's y.
-		bc.center = new Vector2(bc.center.x,rendererBounds.center.y - bc.transform.position.y);
+		bc.center = new Vector3(bc.center.x,rendererBounds.center.y - bc.transform.position.y,bc.center.z);
 	}
 
 	public float test;
@@ -98,6 +98,6 @@ public class ScrollableView : MonoBehaviour {
 
 		offset = Mathf.Clamp(offset,minY,maxY);
 
-		transform.position = new Vector2(transform.position.x,offset + origY);
+		transform.position = new Vector3(transform.position.x,offset + origY,transform.position.z);
 	}
 }

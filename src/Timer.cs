@@ -89,7 +89,7 @@ public class Timer : MonoBehaviour {
 
     /// <summary>
     /// Subtracts time2 from time1. Below one minute the minutes are left out: 12500 and 10000 ms
-    /// give "2.5".
+    /// give "2.5", and 10000 and 12500 give "-2.5".
     /// </summary>
     public static string GetTimeDifferenceString(int time1, int time2, bool milliseconds) {
         TimeSpan t1;
@@ -103,16 +103,19 @@ public class Timer : MonoBehaviour {
         }
 
         var timeDifference = t1 - t2;
+        // A negative difference gets one minus sign, before its size.
+        string sign = timeDifference < TimeSpan.Zero ? "-" : string.Empty;
+        timeDifference = timeDifference.Duration();
 
         if (timeDifference.Minutes >= 1)
         
         {
-            return string.Format("{0}:{1}.{2}", timeDifference.Minutes, timeDifference.Seconds, timeDifference.Milliseconds / 100);
+            return string.Format("{0}{1}:{2}.{3}", sign, timeDifference.Minutes, timeDifference.Seconds, timeDifference.Milliseconds / 100);
         }
 
    
 
-        return string.Format("{0}.{1}", timeDifference.Seconds, timeDifference.Milliseconds/100);
+        return string.Format("{0}{1}.{2}", sign, timeDifference.Seconds, timeDifference.Milliseconds/100);
     }
     #endregion
 }

@@ -40,6 +40,8 @@ public class TutorialMovement : MonoBehaviour
 
     public float shakeTime = 0.4f;
     public float shakeAmount = 1f;
+    private bool _shaking;
+    private Coroutine _ducking;
 
     private Vector3 jumpDirection;
     private float jumpSpeedFallOff;
@@ -120,6 +122,9 @@ public class TutorialMovement : MonoBehaviour
 
     IEnumerator ShakeCamera()
     {
+        // A hit during a shake lets that shake run on, so the camera goes back to where it began.
+        if (_shaking) yield break;
+        _shaking = true;
         float elapsed = 0f;
         Vector3 camOrgPos = Camera.main.transform.localPosition;
         while (elapsed < shakeTime)
@@ -132,6 +137,7 @@ public class TutorialMovement : MonoBehaviour
 
         // Restores the position captured at the start so the camera ends where the shake began.
         Camera.main.transform.localPosition = camOrgPos;
+        _shaking = false;
     }
 
     void OnCollisionEnter(Collision col)
@@ -160,7 +166,7 @@ public class TutorialMovement : MonoBehaviour
 
     }
 
-    void OnCollisionLeave(Collision col)
+    void OnCollisionExit(Collision col)
     {
         if (col.collider.tag == "Track")
         {
@@ -352,7 +358,9 @@ public class TutorialMovement : MonoBehaviour
 
     void Duck()
     {
-        StartCoroutine(actualDucking());
+        // A duck during another restarts its time instead of ending with the first.
+        if (_ducking != null) StopCoroutine(_ducking);
+        _ducking = StartCoroutine(actualDucking());
 
     }
 

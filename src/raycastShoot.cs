@@ -93,7 +93,7 @@ public class raycastShoot : MonoBehaviour {
     /// 50 + 40 - 25 = 65. The result is clamped to 0..100.
     /// </summary>
     private int CalculatePoints() {
-        float timeTaken = Counter.timerCoin - 1.5f;
+        float timeTaken = Mathf.Max(0f, Counter.timerCoin - 1.5f);
         // Every tenth of a second past 1.5 s costs one point, so the speed bonus reaches 0 at 6.5
         // s.
         int points = 50 - (int)(timeTaken * 10);
@@ -328,6 +328,7 @@ public class raycastShoot : MonoBehaviour {
 
 				GameObject lvlProg = GameObject.Find("LevelProgress");
 				lvlProg.GetComponent<LevelProgress>().UpdateStages();
+				Camera.main.GetComponent<standPositionLevel>().reloadTime = 1.5f;
 			}
 			
 			if (hitTarget || hitNextTarget) {

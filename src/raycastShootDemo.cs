@@ -58,11 +58,13 @@ public class raycastShootDemo : MonoBehaviour {
 		RaycastHit hit = new RaycastHit();
 		Physics.Raycast(this.transform.position, Vector3.forward * 900, out hit);
 
-		// The hole is spawned even when the ray hits nothing. In that case hit.point is the
-		// default zero vector.
-		GameObject newHole = Instantiate(bulletHole, hit.point, bulletHole.transform.rotation) as GameObject;
-		newHole.transform.parent = demoRoot;
-        newHole.transform.position = new Vector3(newHole.transform.position.x, newHole.transform.position.y, bullethitz.transform.position.z);
+		// The hole marks the spot the ray hit; a ray that hits nothing leaves none.
+		if (hit.collider != null)
+		{
+			GameObject newHole = Instantiate(bulletHole, hit.point, bulletHole.transform.rotation) as GameObject;
+			newHole.transform.parent = demoRoot;
+			newHole.transform.position = new Vector3(newHole.transform.position.x, newHole.transform.position.y, bullethitz.transform.position.z);
+		}
 
             // Raising a target needs only an Animator, not the target tag, so any collider with an
             // Animator pops up.

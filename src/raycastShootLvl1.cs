@@ -66,7 +66,7 @@ public class raycastShootLvl1 : MonoBehaviour {
 	{
 		// The first 1.5 seconds since the last scored hit are free; each further tenth of a second
 		// costs one bonus point, so the bonus reaches 0 at 6.5 seconds.
-		float timeToHit = Counter.timerCoin - 1.5f;
+		float timeToHit = Mathf.Max(0f, Counter.timerCoin - 1.5f);
 		int pointsEarned = 50 - (int)(timeToHit*10);
 		if(pointsEarned < 0)
 		{
@@ -351,7 +351,7 @@ public class raycastShootLvl1 : MonoBehaviour {
 			Progression.CompleteShooting();
 			GameObject levelProgress = GameObject.Find("LevelProgress");
 			levelProgress.GetComponent<LevelProgress>().UpdateStages();
-
+			Camera.main.GetComponent<pronePositionLevel> ().reloadTime = 1.5f;
 		}
 		if(s || t) {	
 			PlayerPrefs.SetInt ("shotsHit", PlayerPrefs.GetInt ("shotsHit") + 1);

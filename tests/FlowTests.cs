@@ -40,6 +40,15 @@ namespace Biathlon.Tests
             Game.Tap("Main menu");
             Host.Frame();
             Assert.Equal("mainMenu", Host.ActiveScene);
+
+            // The menu scene's own Progression, built again on the return: it keeps the saved
+            // level and stays in the menu.
+            PlayerPrefs.SetInt("CurrentLevel", 2);
+            new GameObject("Progression again").AddComponent<Progression>();
+            Host.Frame();
+            Assert.Equal(2, Progression.PlayerCurrentLevel);
+            Game.Load("Difficulty");
+            Assert.Null(GameObject.Find("Progression again"));
         }
 
         [Fact]
@@ -76,6 +85,12 @@ namespace Biathlon.Tests
             GameObject flatEnd = GameObject.Find("FlatEnd(Clone)");
             Assert.Equal(150, flatEnd.transform.position.z);
             Assert.NotEmpty(flatEnd.GetComponent<MeshFilter>().mesh.vertices);
+
+            // The end of a two-segment world, at z 100: a quad for every step but the first column
+            // and the last row, four vertices each.
+            GameObject end = Object.Instantiate(world.flatEnd, new Vector3(0, 0, 100), Quaternion.identity);
+            Host.Frame();
+            Assert.Equal((world.outerWorldWidth * 2 + world.trackWidth - 1) * world.trackLength * 4, end.GetComponent<MeshFilter>().mesh.vertices.Length);
         }
 
         [Fact]
@@ -98,8 +113,20 @@ namespace Biathlon.Tests
 
             Example.Program.Run("swipe 960 300 960 700");
             Host.Run(0.2f);
-            Assert.True(world.player.GetComponent<PhysicsMovement>().isJumping);
+            PhysicsMovement movement = world.player.GetComponent<PhysicsMovement>();
+            Assert.True(movement.isJumping);
             Assert.True(player.position.y > BiathlonNoise.GetTrackHeightValue(player.position.z) + 1.5f);
+
+            // Landed on a piece of track, then off its side: no longer grounded.
+            Game.RunUntil(() => movement.grounded, 3);
+            GameObject track = new GameObject("Track piece");
+            track.tag = "Track";
+            track.transform.position = player.position + Vector3.down;
+            track.AddComponent<BoxCollider>().size = new Vector3(world.trackWidth, 2, 20);
+            Host.Frame();
+            player.position += Vector3.right * 20;
+            Host.Frame();
+            Assert.False(movement.grounded);
         }
 
         [Fact]
@@ -241,25 +268,31 @@ namespace Biathlon.Tests
             Assert.Equal(World.PositionType.Stand, World.nextPosition);
         }
 
-        [Fact]
-        public void StandingRangesLastRoundGoesToTheResults()
+        [Theory]
+        [InlineData("pronePositionLevel", 1, World.PositionType.Stand)]
+        [InlineData("standPositionLevel", 2, World.PositionType.Result)]
+        public void SpreadGunRoundsEndTheRange(string range, int shooting, World.PositionType next)
         {
             Game.Played();
-            Counter.roundCounter = 1;
-            Progression.PlayerCurrentShooting = 2;
+            Counter.roundCounter = shooting - 1;
+            Progression.PlayerCurrentShooting = shooting;
             // The spread gun, whose round completes for Progression too; a volley may miss.
             PlayerPrefs.SetInt("selectedGun", 2);
-            Game.Load("standPositionLevel");
-            for (int i = 0; i < 30 && Counter.roundCounter < 2; i++)
+            Game.Load(range);
+            // The pellets fly at random: a fixed seed makes the rounds repeat.
+            Random.InitState(3);
+            for (int i = 0; i < 30 && Counter.roundCounter < shooting; i++)
             {
                 Host.Run(1.2f);
                 Click();
             }
 
-            Assert.Equal(2, Counter.roundCounter);
-            Assert.Equal(3, Progression.PlayerCurrentShooting);
+            Assert.Equal(shooting, Counter.roundCounter);
+            Assert.Equal(shooting + 1, Progression.PlayerCurrentShooting);
+            // The round ends with the long reload, as a single shot's does.
+            Assert.True(Camera.main.GetComponent<RangeController>().reloadTime > 1);
             Game.RunUntil(() => Host.ActiveScene == "trackTest", 3);
-            Assert.Equal(World.PositionType.Result, World.nextPosition);
+            Assert.Equal(next, World.nextPosition);
         }
 
         private static ResultUI Board()

@@ -33,6 +33,7 @@ namespace Biathlon.Tests
             Timer.PlayerBeatTimeLimit = false;
             World.nextPosition = World.PositionType.Stand;
             typeof(NewLocalization).GetField("_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+            typeof(Progression).GetField("_loaded", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
             Host.Echo = false;
             Scenes.Start(null);
             Assert.Equal("mainMenu", Host.ActiveScene);

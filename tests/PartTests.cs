@@ -112,6 +112,12 @@ namespace Biathlon.Tests
             Swipe(1200, 540, 900, 540);
             Assert.Equal(-1.5f, runner.transform.position.x);
             Assert.True(runner.transform.position.z > 1);
+
+            // A respawn puts the runner back in the middle lane: one lane each way is left.
+            runner.GetComponent<MovementDebug>().SpawnPlayer();
+            Swipe(900, 540, 1200, 540);
+            Swipe(900, 540, 1200, 540);
+            Assert.Equal(1.5f, runner.transform.position.x);
         }
 
         [Fact]
@@ -133,9 +139,19 @@ namespace Biathlon.Tests
             Host.Run(0.5f);
             Assert.Equal(2.5f, runner.transform.position.x);
 
+            // Two hits within one shake: the camera ends where it began.
+            Vector3 camera = Camera.main.transform.localPosition;
             Game.Trigger("Obstacle", runner.transform.position + Vector3.forward * 5);
+            Game.Trigger("Obstacle", runner.transform.position + Vector3.forward * 6);
             Host.Run(1);
-            Assert.Equal(1, movement.obstaclesHit);
+            Assert.Equal(2, movement.obstaclesHit);
+            Assert.Equal(camera, Camera.main.transform.localPosition);
+
+            // Off the track's collider the runner is no longer grounded.
+            Assert.True(movement.grounded);
+            runner.transform.position += Vector3.up * 10;
+            Host.Frame();
+            Assert.False(movement.grounded);
         }
 
         [Fact]
@@ -188,7 +204,13 @@ namespace Biathlon.Tests
             names.skin = new GUISkin();
             names.nameInvalidNotifier = new GameObject("NameMessage").AddComponent<TextMesh>();
             names.nameInvalidNotifierPhone = new GameObject("PhoneMessage").AddComponent<TextMesh>();
+            names.targetWorldCoordinates = new Vector2(-4, 3);
             Host.Frame();
+
+            // The name field lies at its box, the top left of the screen.
+            Example.Program.Run("click 600 800");
+            Example.Program.Run("type Anna");
+            Assert.Equal("Anna", names.stringToEdit);
 
             names.SubmitName("A", "+358");
             Assert.Equal("Phone number is too short.", names.nameInvalidNotifierPhone.text);

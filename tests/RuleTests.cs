@@ -48,6 +48,14 @@ namespace Biathlon.Tests
             // Each object stands in the section its registration names.
             foreach (var section in world.worldObjects)
                 Assert.All(section.Value.Objects, o => Assert.Equal(section.Key, BiathlonMath.RoundToNearestIncrementalValue(o.transform.position.z, world.trackLength)));
+
+            // With no stack listed the stage's counts still hold, and nothing is placed.
+            Game.Load("trackTest");
+            placer = World.currentWorld.objectPlacerObject.GetComponent<ObjectPlacing>();
+            placer.SpawnObjects = new ObjectPlacing.BiathlonObjectStack[0];
+            Game.RunUntil(() => World.currentWorld.playerSpawned, 10);
+            Assert.InRange(placer.ObstacleCount, 18, 19);
+            Assert.Empty(World.currentWorld.worldObjects.Values.SelectMany(s => s.Objects));
         }
 
         [Theory]
@@ -108,6 +116,7 @@ namespace Biathlon.Tests
             Assert.Equal(65900, Timer.ConvertStringToTime("1:5.9"));
             Assert.Equal(0, Timer.ConvertStringToTime("fast"));
             Assert.Equal("2.5", Timer.GetTimeDifferenceString(12500, 10000, true));
+            Assert.Equal("-2.5", Timer.GetTimeDifferenceString(10000, 12500, true));
             Assert.Equal("1:2.0", Timer.GetTimeDifferenceString(70, 8, false));
         }
     }

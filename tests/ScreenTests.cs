@@ -99,7 +99,7 @@ namespace Biathlon.Tests
             Shop(0);
             Game.Tap("change name");
             Host.Run(0.2f);
-            Example.Program.Run("click 600 180");
+            Example.Program.Run("click 600 800");
             Example.Program.Run("type " + name);
             Game.Tap("acceptName");
             Host.Run(0.2f);
@@ -115,13 +115,13 @@ namespace Biathlon.Tests
             PlayerPrefs.SetInt("SelectedLanguage", 1);
             Game.Tap("change name");
             Host.Run(0.2f);
-            Example.Program.Run("click 600 180");
+            Example.Program.Run("click 600 800");
             Example.Program.Run("type A");
             Game.Tap("acceptName");
             Host.Run(0.2f);
             Assert.Equal("Nimi on liian lyhyt.", Game.Find<TextMesh>("nameInvalid").text);
 
-            Example.Program.Run("click 600 180");
+            Example.Program.Run("click 600 800");
             Example.Program.Run("type nna B");
             Game.Tap("acceptName");
             Host.Run(0.2f);

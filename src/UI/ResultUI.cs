@@ -296,9 +296,9 @@ namespace UI
                 GameObject listObjectInstance = (GameObject)Instantiate(NewListEntry, Vector3.zero, Quaternion.identity);
 				NewListEntry listItem = listObjectInstance.GetComponent<NewListEntry>();
 
-				// The player placed in the hidden row 49 gets a random displayed position from 80
-				// to 299, so they appear to rank far down.
-				int index = (i == 49 && Players[i].RealPlayer) ? UnityEngine.Random.Range(80,300) : i + 1;
+				// A player not placed, kept in the hidden row 49, gets a random displayed position
+				// from 80 to 299, so they appear to rank far down.
+				int index = (i == 49 && Players[i].RealPlayer && !_playerBeatLevel) ? UnityEngine.Random.Range(80,300) : i + 1;
 
 				listItem.SetValues(index, Players[i].Name, Players[i].Faults, Players[i].Time);
 				listObjectInstance.transform.SetParent(ListPanel.transform, false);

@@ -261,6 +261,7 @@ namespace UnityEngine
         public static float Round(float f) { return (float)Math.Round(f, MidpointRounding.ToEven); }
         public static int FloorToInt(float f) { return (int)Math.Floor(f); }
         public static int Max(int a, int b) { return a > b ? a : b; }
+        public static float Max(float a, float b) { return a > b ? a : b; }
     }
 
     /// <summary>The engine's global random generator; InitState makes it repeat a sequence.</summary>

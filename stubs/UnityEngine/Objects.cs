@@ -16,8 +16,14 @@ namespace UnityEngine
 
         public virtual string name { get { return _name; } set { _name = value; } }
 
-        /// <summary>A destroyed object equals null and is false, as in the engine.</summary>
-        private static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
+        /// <summary>
+        /// A destroyed object, or a component built with new and so on no object, equals null and is
+        /// false, as in the engine.
+        /// </summary>
+        private static bool IsNull(Object o)
+        {
+            return ReferenceEquals(o, null) || o.destroyed || (o is Component && ReferenceEquals(((Component)o)._gameObject, null));
+        }
 
         public static bool operator ==(Object a, Object b)
         {
@@ -186,6 +192,8 @@ namespace UnityEngine
             MethodInfo method = Runtime.FindMethod(GetType(), methodName, 0);
             return Runtime.StartCoroutine(this, (IEnumerator)method.Invoke(this, null));
         }
+
+        public void StopCoroutine(Coroutine routine) { Runtime.StopCoroutine(routine); }
     }
 
     public class Transform : Component

@@ -155,6 +155,7 @@ namespace UnityEngine
         public string state = string.Empty;
 
         public void Play(string stateName) { state = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { state = stateName; }
         public void SetTrigger(string name) { state = name; }
         public void SetFloat(string name, float value) { }
     }

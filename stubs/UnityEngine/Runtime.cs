@@ -172,6 +172,8 @@ namespace UnityEngine
             return coroutine;
         }
 
+        internal static void StopCoroutine(Coroutine coroutine) { coroutines.Remove(coroutine); }
+
         /// <summary>Runs a coroutine to its next yield: null or a number waits a frame.</summary>
         private static void Step(Coroutine coroutine)
         {

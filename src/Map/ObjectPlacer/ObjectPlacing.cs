@@ -124,22 +124,22 @@ namespace Map.ObjectPlacer
                             break;
                     }
                 }
-                
-                // The stage's counts are read as a fixed layout: min and max obstacles, then
-                // coins, then boosters.
-                int[] objectCount = Progression.GetObjectCount(Progression.PlayerCurrentStage);
-                MinObstacles = objectCount[0];
-                MaxObstacles = objectCount[1];
-                MinCoins = objectCount[2];
-                MaxCoins = objectCount[3];
-                MinBoosters = objectCount[4];
-                MaxBoosters = objectCount[5];
-
-                // The generator is recreated from the same seed for each stack, so the draws after
-                // this loop start from the beginning of the seed's sequence.
-                _mersenneTwisterRandom = new RandomMT((ulong) World.currentWorld.objectSeed);
             }
-            
+
+            // The stage's counts are read as a fixed layout: min and max obstacles, then
+            // coins, then boosters.
+            int[] objectCount = Progression.GetObjectCount(Progression.PlayerCurrentStage);
+            MinObstacles = objectCount[0];
+            MaxObstacles = objectCount[1];
+            MinCoins = objectCount[2];
+            MaxCoins = objectCount[3];
+            MinBoosters = objectCount[4];
+            MaxBoosters = objectCount[5];
+
+            // The generator is made from the seed after the stacks are sorted, so the draws that
+            // follow start from the beginning of the seed's sequence, even with no stack listed.
+            _mersenneTwisterRandom = new RandomMT((ulong) World.currentWorld.objectSeed);
+
             // Seeds UnityEngine.Random, which picks models and outer-world x positions, so those
             // repeat per seed too.
             Random.InitState(World.currentWorld.objectSeed);
@@ -220,9 +220,11 @@ namespace Map.ObjectPlacer
 
                     // Only obstacles and decorations are spaced. Coins and boosters take any drawn
                     // position, even one already in use.
-                    foreach (int zIndex in spawnedZValues)
+                    // Each stored z is checked with the x stored beside it.
+                    for (int n = 0; n < spawnedZValues.Count; n++)
                     {
-                        foreach (float xIndex in spawnedXValues)
+                        int zIndex = spawnedZValues[n];
+                        foreach (float xIndex in spawnedXValues.GetRange(n, 1))
                         {
 
                             switch (objectType)
@@ -371,9 +373,9 @@ namespace Map.ObjectPlacer
                     instantiatedObject.tag = newObject.Tag;
                 }
 
-                // Objects are registered under the track section whose start is z rounded to a
-                // multiple of trackLength.
-                World.currentWorld.worldObjects[(float) BiathlonMath.RoundToNearestIncrementalValue(pos.z, World.currentWorld.trackLength)].AddObject(instantiatedObject);
+                // Objects, group copies too, are registered under the track section whose start is
+                // their own z rounded to a multiple of trackLength.
+                World.currentWorld.worldObjects[(float) BiathlonMath.RoundToNearestIncrementalValue(pos.z + i, World.currentWorld.trackLength)].AddObject(instantiatedObject);
                 
                 if (newObject.SpawnType != BiathlonObjectStack.SpawnTypes.TrackEdgeFill)
                 {
